@@ -1,0 +1,8 @@
+public enum ColoringPageTypes {
+	CleanColoringPage,
+	CleanClearPage,
+	CleanMysteryPage,
+	LoadedColoringPage,
+	LoadedClearPage,
+	LoadedMysteryPage
+}

@@ -1,0 +1,5 @@
+public enum DrawingModes {
+	line,
+	stamp,
+	fill
+}

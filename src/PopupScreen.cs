@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PopupScreen : MonoBehaviour {
+	public PopupType type;
+
+	public static PopupType CurrentlyOpenPopup = PopupType.none;
+}
