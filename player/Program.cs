@@ -10,6 +10,7 @@ public static class Program {
 	public static int Main() {
 		Screen.width = Setting("COLORING_WIDTH", 1024);
 		Screen.height = Setting("COLORING_HEIGHT", 768);
+		Screen.dpi = Setting("COLORING_DPI", 96);
 		Application.persistentDataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("COLORING_DATA") ?? "data");
 		Directory.CreateDirectory(Application.persistentDataPath);
 		string language = Environment.GetEnvironmentVariable("COLORING_LANGUAGE");

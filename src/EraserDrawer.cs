@@ -184,13 +184,13 @@ public class EraserDrawer : MonoBehaviour, IDrawer
 	}
 	public void DrawEnd ()
 	{
-		// A short tap that never turned into erasing hides the touched stamp and records the touch
-		// point for undo.
+		// A short tap that never turned into erasing hides the touched stamp and records its place
+		// for undo.
 		if(!eraseLine && Time.realtimeSinceStartup - timeStartTouch < timeTresholdClickOrDrag){
 			//remove stamp
 			DrawerMain inst=DrawerMain.instance;
 			inst.DragTarget.SetActive(false);
-			inst.addToUndoStack(new UndoStackObject(inst.DragTarget,UndoAction.removestamp,pointStartTouch));
+			inst.addToUndoStack(new UndoStackObject(inst.DragTarget,UndoAction.removestamp,inst.DragTarget.transform.localPosition));
 		}else{
 			
 			if (!startLineDrawn) {
