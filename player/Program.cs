@@ -117,6 +117,9 @@ public static class Program {
 		case "shot":
 			Shot(rest);
 			break;
+		case "show":
+			Show(rest);
+			break;
 		default:
 			Console.Error.WriteLine("unknown command: " + line);
 			break;
@@ -143,21 +146,33 @@ public static class Program {
 		}
 	}
 
-	static GameObject Thumbnail(string name) {
-		string child = null;
-		if (name.EndsWith("/share") || name.EndsWith("/delete")) {
-			child = name.Substring(name.LastIndexOf('/') + 1);
-			name = name.Substring(0, name.LastIndexOf('/'));
-		}
+	/// <summary>A page or gallery thumbnail by its name, or a child of one as NAME/CHILD; only active ones unless asked.</summary>
+	static GameObject Thumbnail(string name, bool activeOnly = true) {
 		InitColoringpageIndex index = InitColoringpageIndex.instance;
 		GameObject thumb;
-		if (!index.SavedDrawingThumbnails.TryGetValue(name, out thumb) || thumb == null) {
-			if (child != null || !index.ColoringThumbNails.TryGetValue(name, out thumb)) return null;
+		if (!index.SavedDrawingThumbnails.TryGetValue(name, out thumb) && !index.ColoringThumbNails.TryGetValue(name, out thumb)) {
+			int slash = name.LastIndexOf('/');
+			thumb = slash < 0 ? null : Thumbnail(name.Substring(0, slash), activeOnly);
+			Transform child = thumb == null ? null : thumb.transform.Find(name.Substring(slash + 1));
+			thumb = child == null ? null : child.gameObject;
 		}
-		if (thumb == null || !thumb.activeInHierarchy) return null;
-		if (child == null) return thumb;
-		Transform t = thumb.transform.Find(child);
-		return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+		return thumb != null && (thumb.activeInHierarchy || !activeOnly) ? thumb : null;
+	}
+
+	/// <summary>Prints what an object shows: active or not, its text, its image's sprite and colour, its toggle.</summary>
+	static void Show(string name) {
+		GameObject go = GameObject.All.Find(g => g.name == name && g.inScene) ?? Thumbnail(name, false);
+		if (go == null) {
+			Console.WriteLine("show " + name + ": none");
+			return;
+		}
+		Text text = go.GetComponent<Text>();
+		Image image = go.GetComponent<Image>();
+		Toggle toggle = go.GetComponent<Toggle>();
+		Console.WriteLine("show " + name + ": " + (go.activeInHierarchy ? "active" : "inactive")
+			+ (text != null ? " text=" + text.text : "")
+			+ (image != null ? " sprite=" + (image.sprite != null ? image.sprite.name : "none") + " color=" + image.color : "")
+			+ (toggle != null ? " on=" + toggle.isOn : ""));
 	}
 
 	/// <summary>The main camera rendered at screen size, as PNG.</summary>

@@ -165,6 +165,7 @@ public class ColoringPageStore : Singleton<ColoringPageStore>
 	
         	InitColoringpageIndex.instance.HighlightLocks (NoOfCreditsAvailable <= 0);
 			creditCounterText.text = NoOfCreditsAvailable.ToString();
+			Creditcounter.Instance.SetCreditsDirect(NoOfCreditsAvailable);
 	
 			SetFacebookOption();
 		}
@@ -175,6 +176,7 @@ public class ColoringPageStore : Singleton<ColoringPageStore>
 		int noOfCreditsOld = NoOfCreditsAvailable;
 		NoOfCreditsAvailable += noOfCredits;
 		creditCounterText.text = NoOfCreditsAvailable.ToString();
+		Creditcounter.Instance.SetCreditsAfterDelay(0.5f, NoOfCreditsAvailable);
 
 		if(noOfCreditsOld > 0 && noOfCreditsAvailable <= 0)
 		{
