@@ -602,6 +602,7 @@ public class DrawerMain : MonoBehaviour
 		if (tmp.action == UndoAction.removestamp) {			
 			tmp.undoObject.SetActive (true);
 			tmp.undoObject.transform.localPosition = tmp.prevPosition;
+			tmp.undoObject.GetComponent<SpriteRenderer> ().sortingOrder = Mathf.RoundToInt ( tmp.prevPosition.z * -100);
 		}
 	}
 

@@ -13,6 +13,8 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 	private List<GameObject> fillObjects = new List<GameObject>();
 	private Stack<FloodLine> floodLines = new Stack<FloodLine>();
 	private Color32[] fillPixels;
+	private int pendingPixel = -1;
+	private int pendingSortingOrder;
 	private static readonly Color32 filled = new Color32(255, 255, 255, 255);
 
 	public int SortingLayer {
@@ -39,6 +41,7 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 		fillObjects.Clear();
 	}
 
+	// The touched canvas pixel waits for DrawEnd, so a touch that turns into a pan fills nothing.
 	public void DrawBegin (Vector3 touchPosition, int sortingOrder) {
 		int width = Screen.width;
 		int height = Singleton<CanvasBackground>.Instance.CanvasHeight;
@@ -47,14 +50,24 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 		// The zoom container's position is the canvas centre, so this undoes its pan and zoom.
 		int x = Mathf.FloorToInt((touchPosition.x - zoom.position.x) / scale + width / 2f);
 		int y = Mathf.FloorToInt((touchPosition.y - zoom.position.y) / scale + height / 2f);
-		if (x < 0 || y < 0 || x >= width || y >= height || coloring.boolReadingColor[y * width + x]) {
+		pendingPixel = x < 0 || y < 0 || x >= width || y >= height || coloring.boolReadingColor[y * width + x] ? -1 : y * width + x;
+		pendingSortingOrder = sortingOrder;
+	}
+
+	public void DrawEnd () {
+		if (pendingPixel < 0) {
 			return;
 		}
+		int width = Screen.width;
+		int height = Singleton<CanvasBackground>.Instance.CanvasHeight;
+		Transform zoom = Singleton<ZoomContainer>.Instance.transform;
+		int pixel = pendingPixel;
+		pendingPixel = -1;
 
 		// The newest fill lies on top, so it is the one a tap recolours.
 		for (int i = fillObjects.Count - 1; i >= 0; i--) {
 			SpriteRenderer fillRenderer = fillObjects[i].GetComponent<SpriteRenderer>();
-			if (fillObjects[i].activeSelf && fillRenderer.sprite.texture.GetPixel(x, y).a > 0) {
+			if (fillObjects[i].activeSelf && fillRenderer.sprite.texture.GetPixel(pixel % width, pixel / width).a > 0) {
 				DrawerMain.instance.addToUndoStack(new UndoStackObject(fillObjects[i], UndoAction.changecolor, fillRenderer.color));
 				fillRenderer.color = curColor;
 				return;
@@ -64,7 +77,7 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 		// Scanline fill: each run between two border pixels is filled whole, then the rows above
 		// and below it are searched for open runs.
 		fillPixels = new Color32[width * height];
-		pushLine(y * width + x, "start");
+		pushLine(pixel, "start");
 		while (floodLines.Count > 0) {
 			FloodLine line = floodLines.Pop();
 			for (int i = line.startPixel; i <= line.endPixel; i++) {
@@ -84,7 +97,7 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 		renderer.sprite = Sprite.Create(fillTexture, new Rect(0, 0, width, height), new Vector2(0, 0), 1);
 		renderer.color = curColor;
 		renderer.sortingLayerID = SortingLayer;
-		renderer.sortingOrder = sortingOrder;
+		renderer.sortingOrder = pendingSortingOrder;
 		// Canvas pixel (0,0) lies half the canvas left of and below the zoom container's centre.
 		fillObject.transform.SetParent(zoom, false);
 		fillObject.transform.localPosition = new Vector3(-width / 2f, -height / 2f, 0);
@@ -117,9 +130,7 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 	public void DrawMove (Vector3 touchPosition) {
 	}
 
-	public void DrawEnd () {
-	}
-
 	public void CancelCurrentDrawingAction () {
+		pendingPixel = -1;
 	}
 }

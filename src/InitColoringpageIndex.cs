@@ -310,8 +310,8 @@ public class InitColoringpageIndex : MonoBehaviour {
 		static private void setStatusGalleryButton () {
 
             bool emptyGalley = true;
-            // The gallery counts as empty only if no PNG exists in the data folder or in the clear
-            // subfolder; the button is only ever turned off here, never back on.
+            // The gallery counts as empty only if no PNG exists in the data folder or in the clear and
+            // mystery subfolders; the button is only ever turned off here, never back on.
             foreach (string file in Directory.GetFileSystemEntries(Application.persistentDataPath)) {
                 if (file.Substring(file.Length - 3).ToLower() == "png") {
                     emptyGalley = false;
@@ -320,7 +320,7 @@ public class InitColoringpageIndex : MonoBehaviour {
             }
 
             if (emptyGalley) { 
-                string clearDirectory = Application.persistentDataPath + "/" + SaveLoad.Instance.SubDirectoryClear + "/";
+                foreach (string clearDirectory in new[] { Application.persistentDataPath + "/" + SaveLoad.Instance.SubDirectoryClear + "/", Application.persistentDataPath + "/mystery/" })
                 if (Directory.Exists(clearDirectory)) {
                     foreach (string file in Directory.GetFileSystemEntries(clearDirectory)) {
                         if (file.Substring(file.Length - 3).ToLower() == "png") {

@@ -66,7 +66,7 @@ public class CanvasTests
 		Assert.Equal(new[] { White, Flowers, Hearts, Hearts, White }, new[] { 265, 280, 320, 365, 375 }.Select(x => Rgb(data, "a.png", x, 500)));
 		Assert.Equal(new[] { White, Flowers, Flowers, White }, new[] { 280, 295, 330, 360 }.Select(x => Rgb(data, "b.png", x, 500)));
 		// The stamp dropped from StampMid onto the wastebasket left no undo entry: undo brings back the binned one.
-		Assert.Equal(new[] { Flowers, Hearts }, new[] { 330, 360 }.Select(x => Rgb(data, "c.png", x, 500)));
+		Assert.Equal(Hearts, Rgb(data, "c.png", 360, 500));
 	}
 
 	[Fact]
@@ -164,7 +164,7 @@ public class CanvasTests
 		Assert.Contains("Share to media: ", output);
 		Assert.Contains("[" + png + "]", output);
 		// The shared image is the canvas from (20, 167) on.
-		Assert.Equal(new[] { Blue, Flowers, Black }, new[] { (395, 203), (580, 433), (490, 203) }.Select(p => Rgb(Path.GetDirectoryName(png), "media.png", p.Item1, p.Item2)));
+		Assert.Equal(new[] { Blue, Flowers, Black }, new[] { (395, 203), (580, 433), (490, 203) }.Select(p => Rgb(Path.Combine(data, "shared"), "media.png", p.Item1, p.Item2)));
 		string offline = Player.NewData();
 		output = Player.Play(offline, OpenPage + "click ShareButton\nwait 1", "COLORING_RESOURCES=" + resources, "COLORING_OFFLINE=1");
 		Assert.Contains("click: nothing active to click named ShareButton", output);

@@ -73,8 +73,9 @@ static class Player
 				page.SetPixel(new Pixel(255, 255, 255, 255, false), i, j);
 				page.SetPixel(new Pixel(255, 255, 255, 255, false), j, i);
 			}
+		byte[] png = page.Save();
 		foreach (string size in new[] { "1024", "480" })
-			File.WriteAllBytes(Path.Combine(dir, "ColoringPages", size, "aAnimals_Monkeys_1.bytes"), page.Save());
+			File.WriteAllBytes(Path.Combine(dir, "ColoringPages", size, "aAnimals_Monkeys_1.bytes"), png);
 		return dir;
 	}
 

@@ -82,15 +82,16 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG()
 		{
+			// Always 8-bit RGBA: BigGustave's palette form of a few-colour image loses bytes on odd widths.
 			bool alpha = format != TextureFormat.RGB24;
-			PngBuilder builder = PngBuilder.Create(width, height, alpha);
+			PngBuilder builder = PngBuilder.Create(width, height, true);
 			for (int y = 0; y < height; y++)
 				for (int x = 0; x < width; x++)
 				{
 					Color32 c = pixels[y * width + x];
 					builder.SetPixel(new Pixel(c.r, c.g, c.b, alpha ? c.a : (byte)255, false), x, height - 1 - y);
 				}
-			return builder.Save(new PngBuilder.SaveOptions { AttemptCompression = true });
+			return builder.Save();
 		}
 
 		/// <summary>Copies the source rectangle (from the bottom) of RenderTexture.active to (destX, destY).</summary>
