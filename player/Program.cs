@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -169,10 +170,17 @@ public static class Program {
 		Text text = go.GetComponent<Text>();
 		Image image = go.GetComponent<Image>();
 		Toggle toggle = go.GetComponent<Toggle>();
+		Slider slider = go.GetComponent<Slider>();
+		Animator animator = go.GetComponent<Animator>();
+		UnityEngine.EventSystems.EventSystem events = go.GetComponent<UnityEngine.EventSystems.EventSystem>();
 		Console.WriteLine("show " + name + ": " + (go.activeInHierarchy ? "active" : "inactive")
+			+ " size=" + ((RectTransform)go.transform).sizeDelta
 			+ (text != null ? " text=" + text.text : "")
 			+ (image != null ? " sprite=" + (image.sprite != null ? image.sprite.name : "none") + " color=" + image.color : "")
-			+ (toggle != null ? " on=" + toggle.isOn : ""));
+			+ (toggle != null ? " on=" + toggle.isOn : "")
+			+ (slider != null ? " value=" + slider.value : "")
+			+ (animator != null ? " animator=" + animator.enabled + "/" + animator.speed + string.Concat(animator.bools.Select(b => " " + b.Key + "=" + b.Value)) : "")
+			+ (events != null ? " dragThreshold=" + events.pixelDragThreshold : ""));
 	}
 
 	/// <summary>The main camera rendered at screen size, as PNG.</summary>

@@ -196,4 +196,27 @@ public class CanvasTests
 		Assert.Equal(new[] { grey, basket, basket, grey, White }, new[] { bottom - 1, bottom, top, top + 1, canvasMinY }.Select(y => Rgb(data, "a.png", 512, y)));
 		Assert.Equal(new[] { grey, grey, basket, basket, grey, grey }, new[] { 0, left - 1, left, right, right + 1, 1023 }.Select(x => Rgb(data, "a.png", x, (bottom + top) / 2)));
 	}
+
+	[Fact]
+	public void SmallHandlersFollowTheirButtons()
+	{
+		string output = Player.Play(Player.NewData(), Blank + "click PencilBlue\nshow PencilBlue\nshow PencilRed\nclick LineButton\nshow ExtendedBar\nclick LineButton\nshow ExtendedBar\n"
+			+ "click rainbow\nshow ExampleLine\nclick BrushGlow\nshow ExampleLine\nclick BackButton\nwait 1\n"
+			+ "click ColoringPagesButton\nshow ColorPagePicker\nclick PagesBackButton\nshow ColorPagePicker\nclick Sun\nshow Sun\nshow Clouds\nclick Sun\nshow Sun\nshow DPIText\nshow EventSystem",
+			"COLORING_DPI=300");
+		string[] shown = output.Split('\n').Where(l => l.StartsWith("show ")).ToArray();
+		Assert.Contains(" up=True", shown[0]);
+		Assert.Contains(" up=False", shown[1]);
+		Assert.Contains(" Up=True", shown[2]);
+		Assert.Contains(" Up=False", shown[3]);
+		Assert.Contains("color=RGBA(1.000, 1.000, 1.000, 1.000)", shown[4]);
+		Assert.Contains("sprite=glow color=RGBA(0.000, 0.000, 1.000, 1.000)", shown[5]);
+		Assert.Contains(" shown=True", shown[6]);
+		Assert.Contains(" shown=False", shown[7]);
+		Assert.Contains("animator=True/10", shown[8]);
+		Assert.Contains("animator=True/15", shown[9]);
+		Assert.Contains("animator=True/1 ", shown[10] + " ");
+		Assert.Contains("text=300 DPI", shown[11]);
+		Assert.Contains("dragThreshold=10", shown[12]);
+	}
 }

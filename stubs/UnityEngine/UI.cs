@@ -193,7 +193,7 @@ namespace UnityEngine
 	/// <summary>Keeps its parameters; plays nothing.</summary>
 	public class Animator : Behaviour
 	{
-		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public float speed = 1f;
 		public string lastTrigger;
 
