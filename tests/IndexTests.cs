@@ -99,8 +99,8 @@ public class IndexTests
 		string output = Player.Play(data, "click ColoringPagesButton\nshow aAnimals_Monkeys_1/LockBadge\nshow CoinsText\nclick ColoringPageStoreExplainClose\nclick aAnimals_Monkeys_1\nshow CoinsText\nwait 2\nshow CoinsText",
 			"COLORING_LANGUAGE=English");
 		Assert.Contains("show aAnimals_Monkeys_1/LockBadge: active", output);
-		Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("show CoinsText: active text=3")));
-		Assert.Contains("show CoinsText: active text=2", output);
+		string[] counter = output.Split('\n').Where(l => l.StartsWith("show CoinsText: active")).ToArray();
+		Assert.Equal(new[] { "text=3", "text=3", "text=2" }, counter.Select(l => l.Substring(l.IndexOf("text="))));
 	}
 
 	[Theory]
