@@ -273,8 +273,10 @@ public class IndexTests
 	[Fact]
 	public void DutchTextsReachNotificationsAndSharing()
 	{
-		string data = Data("schedule_push_notifications i 1");
-		string output = Player.Play(data, OpenPage + "click ShareButton\nwait 1", "COLORING_LANGUAGE=Dutch");
+		string data = Data("schedule_push_notifications i 1", "specific_app_packagename s com.coloring.horse");
+		string output = Player.Play(data, "show SpecificAppPromoText\nshow PricePromoText\n" + OpenPage + "click ShareButton\nwait 1", "COLORING_LANGUAGE=Dutch");
+		Assert.Contains("show SpecificAppPromoText: inactive size=(0, 0) text=Onze gratis paarden kleurplaten app.", output);
+		Assert.Contains("show PricePromoText: inactive size=(0, 0) text=Prijs: ", output);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("Notification scheduled in 172800 s: Meiden Kleurplaten - Nieuwe kleurplaten beschikbaar!", output);
 		Assert.Contains("Notification scheduled in 86400 s: Meiden Kleurplaten - Zin om je kleurplaat af te maken?", output);
