@@ -1,18 +1,14 @@
 // Stand-in for Ultimate Mobile's and the Android/iOS native plug-ins' billing: written from the scripts' calls, not from the vendor's source.
-// Nothing is paid here: a product counts as bought only after a test's own call to TestSetPurchased.
+// Nothing is paid here: every purchase ends unpaid and no product counts as bought.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager> {
-	static readonly HashSet<string> purchased = new HashSet<string>();
-
 	public static event Action<UM_PurchaseResult> OnPurchaseFlowFinishedAction;
 	public static event Action<UM_BillingConnectionResult> OnBillingConnectFinishedAction;
 
 	public static UM_InAppPurchaseManager Instance { get { return instance; } }
-
-	public static void TestSetPurchased(string id) { purchased.Add(id); }
 
 	public void Init() {
 		Debug.Log("Billing: connecting");
@@ -24,13 +20,13 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager> {
 	public void Purchase(string id) {
 		Debug.Log("Billing: purchase " + id);
 		Host.NextFrame(() => {
-			UM_PurchaseResult result = new UM_PurchaseResult { isSuccess = IsProductPurchased(id) };
+			UM_PurchaseResult result = new UM_PurchaseResult { isSuccess = false };
 			result.product.id = id;
 			if (OnPurchaseFlowFinishedAction != null) OnPurchaseFlowFinishedAction(result);
 		});
 	}
 
-	public bool IsProductPurchased(string id) { return purchased.Contains(id); }
+	public bool IsProductPurchased(string id) { return false; }
 }
 
 public class UM_InAppProduct {

@@ -34,18 +34,14 @@ public class AN_PackageCheckResult {
 	public bool IsFailed { get { return !IsSucceeded; } }
 }
 
-// No app is installed here unless a test's own call to TestSetInstalled says so; the answer comes on the next frame.
+// No app is installed here; the answer comes on the next frame.
 public class AndroidNativeUtility : SA_Singleton<AndroidNativeUtility> {
-	static readonly HashSet<string> installed = new HashSet<string>();
-
 	public static event Action<AN_PackageCheckResult> OnPackageCheckResult;
-
-	public static void TestSetInstalled(string packageName) { installed.Add(packageName); }
 
 	public void CheckIsPackageInstalled(string packageName) {
 		Host.NextFrame(() => {
-			AN_PackageCheckResult res = new AN_PackageCheckResult { packageName = packageName, IsSucceeded = installed.Contains(packageName) };
-			Debug.Log("Package check: " + packageName + (res.IsSucceeded ? " installed" : " not installed"));
+			AN_PackageCheckResult res = new AN_PackageCheckResult { packageName = packageName, IsSucceeded = false };
+			Debug.Log("Package check: " + packageName + " not installed");
 			if (OnPackageCheckResult != null) OnPackageCheckResult(res);
 		});
 	}
