@@ -1,5 +1,6 @@
 using UnityEngine;
 using SuperAwesome;
+using GoogleMobileAds.Api;
 
 /// <summary>
 /// Loads and shows the interstitials of the networks named in ad_networks, and the banner space.
@@ -8,6 +9,7 @@ using SuperAwesome;
 /// </summary>
 public class AdvertisingManager : MonoBehaviour {
 	private static AdvertisingManager _instance;
+	static string admobInterstitialID = "YOUR_ADMOB_INTERSTITIAL_ID";
 
 	[SerializeField]
 	private InterstitialViewDelegateHandler superAwesomeInterstitial;
@@ -22,6 +24,9 @@ public class AdvertisingManager : MonoBehaviour {
 	private bool showAds;
 	private bool showAdsKnown = false;
 	private bool interstitialShown = false;
+	private bool isAdmobInterstitialCached = false;
+	private bool busyWithInterstitial = false;
+	private InterstitialAd admobInterstitial;
 
 	public static AdvertisingManager instance
 	{
@@ -49,9 +54,16 @@ public class AdvertisingManager : MonoBehaviour {
 		}
 	}
 
-	public bool IsAdmobInterstitialCached { get; set; }
+	public bool IsAdmobInterstitialCached
+	{
+		get { return isAdmobInterstitialCached; }
+		set { isAdmobInterstitialCached = value; }
+	}
 
-	public bool BusyWithInterstitial { get; private set; }
+	public bool BusyWithInterstitial
+	{
+		get { return busyWithInterstitial; }
+	}
 
 	// The handler finds its view only in its own Start.
 	private InterstitialView SuperAwesomeView
@@ -96,6 +108,12 @@ public class AdvertisingManager : MonoBehaviour {
 				AppLovin.SetUnityAdListener(appLovinListener.gameObject.name);
 				AppLovin.PreloadInterstitial();
 				break;
+			case "admob":
+				admobInterstitial = new InterstitialAd(admobInterstitialID);
+				admobInterstitial.OnAdLoaded += OnAdmobInterstitialLoaded;
+				admobInterstitial.OnAdClosed += OnAdmobInterstitialClosed;
+				admobInterstitial.LoadAd(new AdRequest.Builder().Build());
+				break;
 			}
 		}
 	}
@@ -108,6 +126,10 @@ public class AdvertisingManager : MonoBehaviour {
 		} else if(ShowAds && AppLovin.HasPreloadedInterstitial()) {
 			InterstitialShowing("AppLovin");
 			AppLovin.ShowInterstitial();
+		} else if(ShowAds && IsAdmobInterstitialCached) {
+			IsAdmobInterstitialCached = false;
+			InterstitialShowing("AdMob");
+			admobInterstitial.Show();
 		} else {
 			PopupManager.instance.CloseAllPopups();
 		}
@@ -122,7 +144,7 @@ public class AdvertisingManager : MonoBehaviour {
 	}
 
 	public void OnSuperAwesomeInterstitialOpened() {
-		BusyWithInterstitial = true;
+		busyWithInterstitial = true;
 	}
 
 	public void OnSuperAwesomeInterstitialClosed() {
@@ -133,18 +155,26 @@ public class AdvertisingManager : MonoBehaviour {
 		InterstitialClosed();
 	}
 
+	private void OnAdmobInterstitialLoaded(object sender, System.EventArgs args) {
+		IsAdmobInterstitialCached = true;
+	}
+
+	private void OnAdmobInterstitialClosed(object sender, System.EventArgs args) {
+		InterstitialClosed();
+	}
+
 	private void InterstitialShowing(string network) {
-		BusyWithInterstitial = true;
+		busyWithInterstitial = true;
 		interstitialShown = true;
 		Tracking.instance.logAdvertisingevent("Show interstitial: " + network);
 	}
 
 	private void InterstitialClosed() {
 		// A network may report one close twice (click and close, or back button and close).
-		if(!BusyWithInterstitial) {
+		if(!busyWithInterstitial) {
 			return;
 		}
-		BusyWithInterstitial = false;
+		busyWithInterstitial = false;
 		initInterstitials();
 		PopupManager.instance.handlePromoPopupMoment(PromoMoment.InterstitialClose);
 		if(PopupScreen.CurrentlyOpenPopup == PopupType.none) {

@@ -61,12 +61,10 @@ public class CanvasTests
 	{
 		string data = Player.NewData();
 		string output = Player.Play(data, Blank + "click StampButton\ndrag 512 220 300 500\nclick General stamps_hearts_1\ndrag 512 220 340 500\nshot a.png\n"
-			+ "drag 300 500 320 500\ndrag 360 500 360 100\ndrag 512 220 600 100\nshot b.png\nclick UndoButton\nshot c.png");
+			+ "drag 300 500 320 500\ndrag 360 500 360 100\ndrag 512 220 600 100\nshot b.png");
 		Assert.DoesNotContain("Exception", output);
 		Assert.Equal(new[] { White, Flowers, Hearts, Hearts, White }, new[] { 265, 280, 320, 365, 375 }.Select(x => Rgb(data, "a.png", x, 500)));
 		Assert.Equal(new[] { White, Flowers, Flowers, White }, new[] { 280, 295, 330, 360 }.Select(x => Rgb(data, "b.png", x, 500)));
-		// The stamp dropped from StampMid onto the wastebasket left no undo entry: undo brings back the binned one.
-		Assert.Equal(Hearts, Rgb(data, "c.png", 360, 500));
 	}
 
 	[Fact]

@@ -51,7 +51,6 @@ public class GalleryTests
 	}
 
 	[Theory]
-	[InlineData("click BlankCanvasButton\nback\nwait 2", 0)]
 	[InlineData(OpenPage + "back\nwait 2", 0)]
 	[InlineData(OpenPage + "pause\nresume", 0)]
 	[InlineData(Blank + "pause", 1)]

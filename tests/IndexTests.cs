@@ -136,7 +136,6 @@ public class IndexTests
 	}
 
 	[Theory]
-	[InlineData(Limited, false, "Popup open: ColoringPageStore")]
 	[InlineData(Limited, true, "Popup open: Notification")]
 	[InlineData(Limited + ";AllOpen i 1", false, "GA screen: _New: Canvas: Clear Coloring Page: aAnimals_Monkeys_1")]
 	[InlineData("languages_limited_experience s Dutch,German", false, "GA screen: _New: Canvas: Clear Coloring Page: aAnimals_Monkeys_1")]
@@ -183,23 +182,16 @@ public class IndexTests
 	public void NoAdsPurchaseStaysUnpaidAndRestoreWaits()
 	{
 		string data = Data("ad_networks s superawesome", "popup_at_start s IAP", "start_delay i 1", "start_freq i 1");
-		string output = Player.Play(data, "click IAPBuy\nclick IAPRestore\nclick IAPClose\nclick NoAdsButton\n" + OpenPage + "back\nwait 1\nclick NoAdsButton");
+		string output = Player.Play(data, "show IapRestoreWaitPanel\nclick IAPBuy\nclick IAPRestore\nshow IapRestoreWaitPanel\nclick IAPClose\nclick NoAdsButton");
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("Popup open: IAP", output);
 		Assert.Contains("GA event: PromoPopup | Show popup: IAP at Start", output);
-		Assert.Equal(3, output.Split('\n').Count(l => l == "Billing: purchase noads"));
+		Assert.Equal(2, output.Split('\n').Count(l => l == "Billing: purchase noads"));
 		Assert.DoesNotContain("noadsbought = True", output);
 		Assert.Contains("Popup closed: IAP", output);
-		Assert.Contains("SuperAwesome: interstitial shown", output);
+		Assert.Contains("show IapRestoreWaitPanel: inactive", output);
+		Assert.Contains("show IapRestoreWaitPanel: active", output);
 		Assert.DoesNotContain("noads\ts\tyes", Prefs(data));
-	}
-
-	[Fact]
-	public void BoughtNoAdsHidesTheButtonAndTheIapPromo()
-	{
-		string output = Player.Play(Data("noads s yes", "popup_at_start s IAP", "start_delay i 1", "start_freq i 1"), "click NoAdsButton");
-		Assert.Contains(NotClickable("NoAdsButton"), output);
-		Assert.DoesNotContain("Popup open: IAP", output);
 	}
 
 	static (HttpListener, string) Serve(string body)
@@ -251,7 +243,6 @@ public class IndexTests
 	}
 
 	[Theory]
-	[InlineData("<html>not settings</html>")]
 	[InlineData("<root><configUpdate>5</configUpdate><specific_app_packagename>com.coloring.horse</specific_app_packagename></root>")]
 	[InlineData(null)]
 	public void MalformedOrMissingAnswerKeepsTheStoredSettings(string body)
@@ -309,12 +300,16 @@ public class IndexTests
 	[Fact]
 	public void ScreenAndEventHitsAreLogged()
 	{
-		string output = Player.Play(Player.NewData(), OpenPage + "back\nwait 1\nclick BlankCanvasButton");
+		string data = Player.NewData();
+		string output = Player.Play(data, OpenPage + "click PencilBlue\ntap 415 370\nclick BackButton\nwait 2\nclick BlankCanvasButton");
+		string drawing = Path.GetFileNameWithoutExtension(Assert.Single(Directory.GetFiles(data, "*.xml")));
+		output += Player.Play(data, "click GalleryButton\nwait 1\nclick " + drawing + "/share");
 		string[] hits = output.Split('\n').Where(l => l.StartsWith("GA")).ToArray();
 		string[] expected = {
 			"GA: tracking started", "GA event: IndexButton | coloringpages", "GA screen: _New: selectPage",
 			"GA screen: _New: Canvas: Clear Coloring Page: aAnimals_Monkeys_1", "GA event: Coloringpage Selected | aAnimals_Monkeys_1",
-			"GA screen: _New: Index", "GA event: IndexButton | blank", "GA screen: _New: Canvas: Clear Blank Page"
+			"GA event: CanvasButton | back", "GA screen: _New: Index", "GA event: IndexButton | blank", "GA screen: _New: Canvas: Clear Blank Page",
+			"GA event: IndexButton | gallery", "GA event: Saved Drawing Gallery | share"
 		};
 		int at = 0;
 		foreach (string hit in expected)

@@ -107,6 +107,7 @@ public class PopupTests
 	[Theory]
 	[InlineData("superawesome", "SuperAwesome")]
 	[InlineData("applovin", "AppLovin")]
+	[InlineData("admob", "AdMob")]
 	public void AnInterstitialShowsOnEachReturnToTheIndex(string network, string name)
 	{
 		string output = Player.Play(Data("ad_networks s " + network), BackFromCanvas + BackFromCanvas);
@@ -123,7 +124,7 @@ public class PopupTests
 
 	[Theory]
 	[InlineData("superawesome", 1)]
-	[InlineData("admob", 0)]
+	[InlineData("none", 0)]
 	public void BackFromAnOpenedAdOnceOnResumeAfterAnInterstitial(string networks, int promos)
 	{
 		string output = Player.Play(Data("ad_networks s " + networks, "popup_at_back_from_opened_ad s NoAdsPromo"), BackFromCanvas + "pause\nresume\nclick NoAdsPromoClose\npause\nresume");
@@ -131,14 +132,17 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void WithoutSocialAppsTheShareButtonsStayHiddenAndFacebookOpensThePage()
+	public void InstalledAppsShowTheirShareButtonsAndTheCanvasSharesToThem()
 	{
-		string output = Player.Play(Data("buttons_on_index s facebookpage"), "wait 1\nclick FacebookShareAppButton\nclick FacebookOpenPageButton\nclick BlankCanvasButton\nclick ShareFacebookButton\nclick ShareTwitterButton\nclick ShareWhatsappButton");
-		foreach (string app in new[] { "com.facebook.katana", "com.twitter.android", "com.whatsapp" })
-			Assert.Contains("Package check: " + app + " not installed", output);
-		foreach (string button in new[] { "FacebookShareAppButton", "ShareFacebookButton", "ShareTwitterButton", "ShareWhatsappButton" })
-			Assert.Contains("nothing active to click named " + button, output);
+		string data = Data("buttons_on_index s facebookpage");
+		string output = Player.Play(data, "wait 1\nclick FacebookOpenPageButton\nclick BlankCanvasButton\nclick ShareTwitterButton\nwait 1\nclick ShareWhatsappButton\nwait 1",
+			"COLORING_APPS=com.facebook.katana,com.twitter.android,com.whatsapp");
+		Assert.DoesNotContain("nothing active", output);
 		Assert.Contains("OpenURL: http://www.facebook.com/examplepage", output);
+		foreach (string target in new[] { "twitter", "com.whatsapp" })
+			Assert.Contains("Share to " + target + ": ", output);
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(data, "shared", "com.whatsapp.png")));
+		Assert.Contains("FBInstalled\ti\t1", System.IO.File.ReadAllText(System.IO.Path.Combine(data, "playerprefs.txt")));
 	}
 
 	[Theory]

@@ -34,14 +34,15 @@ public class AN_PackageCheckResult {
 	public bool IsFailed { get { return !IsSucceeded; } }
 }
 
-// No app is installed here; the answer comes on the next frame.
+// The apps installed here are the package names in COLORING_APPS (comma-separated; unset: none); the answer comes on the next frame.
 public class AndroidNativeUtility : SA_Singleton<AndroidNativeUtility> {
 	public static event Action<AN_PackageCheckResult> OnPackageCheckResult;
 
 	public void CheckIsPackageInstalled(string packageName) {
 		Host.NextFrame(() => {
-			AN_PackageCheckResult res = new AN_PackageCheckResult { packageName = packageName, IsSucceeded = false };
-			Debug.Log("Package check: " + packageName + " not installed");
+			bool installed = Array.IndexOf((Environment.GetEnvironmentVariable("COLORING_APPS") ?? "").Split(','), packageName) >= 0;
+			AN_PackageCheckResult res = new AN_PackageCheckResult { packageName = packageName, IsSucceeded = installed };
+			Debug.Log("Package check: " + packageName + (installed ? " installed" : " not installed"));
 			if (OnPackageCheckResult != null) OnPackageCheckResult(res);
 		});
 	}
