@@ -56,7 +56,7 @@ public static class Program {
 				Debug.LogException(e);
 			}
 			if (Host.QuitRequested) {
-				Console.WriteLine("Quit");
+				Console.Error.WriteLine("Quit");
 				Environment.Exit(0);
 			}
 		}

@@ -15,7 +15,7 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 	private Color32[] fillPixels;
 	private int pendingPixel = -1;
 	private int pendingSortingOrder;
-	private static readonly Color32 filled = new Color32(255, 255, 255, 255);
+	private static Color32 filled = new Color32(255, 255, 255, 255);
 
 	public int SortingLayer {
 		get;
@@ -50,8 +50,17 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 		// The zoom container's position is the canvas centre, so this undoes its pan and zoom.
 		int x = Mathf.FloorToInt((touchPosition.x - zoom.position.x) / scale + width / 2f);
 		int y = Mathf.FloorToInt((touchPosition.y - zoom.position.y) / scale + height / 2f);
-		pendingPixel = x < 0 || y < 0 || x >= width || y >= height || coloring.boolReadingColor[y * width + x] ? -1 : y * width + x;
 		pendingSortingOrder = sortingOrder;
+		pendingPixel = -1;
+		if (x < 0 || y < 0 || x >= width || y >= height) {
+			return;
+		}
+		if (!coloring.boolReadingColor[y * width + x]) {
+			pendingPixel = y * width + x;
+		}
+	}
+
+	public void DrawMove (Vector3 touchPosition) {
 	}
 
 	public void DrawEnd () {
@@ -105,6 +114,10 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 		DrawerMain.instance.addToUndoStack(new UndoStackObject(fillObject, UndoAction.createfillobject));
 	}
 
+	public void CancelCurrentDrawingAction () {
+		pendingPixel = -1;
+	}
+
 	private void pushOpenPixel (int pixel, string comeFrom) {
 		if (pixel >= 0 && pixel < fillPixels.Length && !coloring.boolReadingColor[pixel] && fillPixels[pixel].a == 0) {
 			pushLine(pixel, comeFrom);
@@ -125,12 +138,5 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 			fillPixels[i] = filled;
 		}
 		floodLines.Push(new FloodLine(start, end, comeFrom));
-	}
-
-	public void DrawMove (Vector3 touchPosition) {
-	}
-
-	public void CancelCurrentDrawingAction () {
-		pendingPixel = -1;
 	}
 }

@@ -13,7 +13,11 @@ public class PopupManager : MonoBehaviour {
 	[SerializeField]
 	private PopupScreen[] popups;
 	[SerializeField]
-	private GameObject waitPanel, iapWaitPanel, iapRestoreWaitPanel;
+	private GameObject waitPanel;
+	[SerializeField]
+	private GameObject iapWaitPanel;
+	[SerializeField]
+	private GameObject iapRestoreWaitPanel;
 	[SerializeField]
 	private Text notificationText;
 	[SerializeField]
@@ -138,11 +142,13 @@ public class PopupManager : MonoBehaviour {
 
 	public void handlePromoPopupMoment(PromoMoment moment) {
 		string setting = PromoSetting(moment);
-		if(string.IsNullOrEmpty(setting) || !Enum.IsDefined(typeof(PopupType), setting)) {
-			return;
+		PopupType type = PopupType.none;
+		foreach(PopupType promo in availablePromos) {
+			if(promo.ToString() == setting) {
+				type = promo;
+			}
 		}
-		PopupType type = (PopupType)Enum.Parse(typeof(PopupType), setting);
-		if(type == PopupType.none || !availablePromos.Contains(type)) {
+		if(type == PopupType.none) {
 			return;
 		}
 		if((type == PopupType.NoAdsPromo || type == PopupType.IAP) && !AdvertisingManager.instance.ShowAds) {

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public static class PushNotifier {
 	// Kept in PlayerPrefs so that a later start still replaces the pending reminder.
-	private const string reminderIdKey = "pushReminderId";
-	private const int secondsPerDay = 24 * 60 * 60;
+	private static string reminderIdKey = "pushReminderId";
+	private static int secondsPerDay = 24 * 60 * 60;
 
 	public static void ScheduleNotificationFinishColoringPage() {
 		if(SettingsIni.iniSettings.schedule_push_notifications != 1) {

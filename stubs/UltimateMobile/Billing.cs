@@ -46,20 +46,19 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	public AndroidInventory inventory = new AndroidInventory();
 }
 
-// No store answers here, so a product's price is empty until someone sets it.
+// No store answers here, so a product's price stays empty.
 public class AndroidInventory {
 	readonly Dictionary<string, GoogleProductTemplate> products = new Dictionary<string, GoogleProductTemplate>();
 
 	public GoogleProductTemplate GetProductDetails(string id) {
-		if (!products.ContainsKey(id)) products[id] = new GoogleProductTemplate { SKU = id };
+		if (!products.ContainsKey(id)) products[id] = new GoogleProductTemplate();
 		return products[id];
 	}
 }
 
 public class GoogleProductTemplate {
-	public string SKU;
 	public string price = "";
-	public string Price { get { return price; } set { price = value; } }
+	public string Price { get { return price; } }
 }
 
 public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager> {
@@ -74,7 +73,6 @@ public class IOSProductTemplate {
 
 public class ISN_Result {
 	public bool IsSucceeded;
-	public ISN_Result(bool isSucceeded) { IsSucceeded = isSucceeded; }
 }
 
 public class MobileNativeMessage {

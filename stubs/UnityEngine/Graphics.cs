@@ -6,8 +6,8 @@ using BigGustave;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4 }
+	public enum FilterMode { Point, Bilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Texture : Object
@@ -188,13 +188,11 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingLayerID;
 		public int sortingOrder;
 
 		public string sortingLayerName
 		{
-			get { return sortingLayerID == 3 ? "Stamps" : "Default"; }
 			set { sortingLayerID = value == "Stamps" ? 3 : 0; }
 		}
 
@@ -279,7 +277,7 @@ namespace UnityEngine
 			Array.Fill(rt.pixels, clear);
 			var target = new RenderTarget(rt.width, rt.height, rt.pixels, transform.position, rt.height / (2f * orthographicSize));
 			List<Renderer> renderers = GameObject.Live.Where(g => (cullingMask & (1 << g.layer)) != 0)
-				.SelectMany(g => g.GetComponents<Renderer>()).Where(r => r.enabled).ToList();
+				.SelectMany(g => g.GetComponents<Renderer>()).ToList();
 			foreach (Renderer r in renderers.OrderBy(r => r.sortingLayerID).ThenBy(r => r.sortingOrder))
 				r.Draw(target);
 		}

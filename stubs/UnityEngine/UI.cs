@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	/// <summary>Runtime listeners, and persistent calls: what the inspector wires (a target, a method, fixed arguments).</summary>
 	public abstract class UnityEventBase
@@ -29,8 +28,6 @@ namespace UnityEngine.Events
 		{
 			calls.Add(new PersistentCall { target = target, method = method, args = args });
 		}
-
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		protected void InvokeAll(object[] eventArgs)
 		{
@@ -81,7 +78,6 @@ namespace UnityEngine.Events
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 		public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
 	}
 }
@@ -100,7 +96,6 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public Font font;
-		public Color color = Color.black;
 	}
 
 	public class Button : Behaviour
@@ -127,19 +122,7 @@ namespace UnityEngine.UI
 
 	public class Slider : Behaviour
 	{
-		float current;
-		public UnityEvent<float> onValueChanged = new UnityEvent<float>();
-
-		public float value
-		{
-			get { return current; }
-			set
-			{
-				if (current == value) return;
-				current = value;
-				onValueChanged.Invoke(value);
-			}
-		}
+		public float value;
 	}
 
 	public class ScrollRect : Behaviour
@@ -195,11 +178,10 @@ namespace UnityEngine
 	{
 		internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		public float speed = 1f;
-		public string lastTrigger;
 
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool value) && value; }
-		public void SetTrigger(string name) { lastTrigger = name; }
+		public void SetTrigger(string name) { }
 	}
 
 	/// <summary>A real HTTP GET. The environment variable COLORING_WEB (e.g. http://127.0.0.1:8080) sends it to a
@@ -221,12 +203,9 @@ namespace UnityEngine
 			request = client.GetByteArrayAsync(url);
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
-
 		/// <summary>The host waits for the answer, so a run does not depend on how fast the server is.</summary>
 		internal void Wait() { ((IAsyncResult)request).AsyncWaitHandle.WaitOne(); }
 		public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : null; } }
 	}
 }

@@ -4,9 +4,9 @@ using UnityEngine;
 
 namespace Vectrosity {
 
-public enum Joins { Fill, Weld, None }
-public enum EndCap { Front, Back, Both, Mirror, None }
-public enum LineType { Continuous, Discrete }
+public enum Joins { Fill, Weld }
+public enum EndCap { Both, Mirror }
+public enum LineType { Continuous }
 
 public class VectorLine {
 	static readonly Dictionary<string, EndCap> endCaps = new Dictionary<string, EndCap>();
@@ -14,7 +14,6 @@ public class VectorLine {
 	readonly GameObject go;
 	readonly VectorLineRenderer rend;
 	Vector3[] points;
-	string cap;
 
 	public float maxWeldDistance;
 	public float textureScale;
@@ -32,13 +31,11 @@ public class VectorLine {
 	}
 
 	public string endCap {
-		get { return cap; }
 		set {
 			if (value != null && !endCaps.ContainsKey(value)) Debug.LogError("VectorLine: end cap \"" + value + "\" is not set up");
-			cap = value;
 		}
 	}
-	public int sortingLayerID { get { return rend.sortingLayerID; } set { rend.sortingLayerID = value; } }
+	public int sortingLayerID { set { rend.sortingLayerID = value; } }
 	public int sortingOrder { get { return rend.sortingOrder; } set { rend.sortingOrder = value; } }
 
 	// Takes the points minDrawIndex..maxDrawIndex as they are now; the renderer draws them until the next call.
@@ -60,8 +57,7 @@ public class VectorLine {
 	public void SetColors(Color[] colors) { rend.colors = (Color[]) colors.Clone(); }
 
 	public static void SetEndCap(string name, EndCap capType, Material material, Texture2D[] textures) {
-		if (capType == EndCap.None) endCaps.Remove(name);
-		else endCaps[name] = capType;
+		endCaps[name] = capType;
 	}
 
 	public static void Destroy(ref VectorLine line) {
