@@ -82,21 +82,24 @@ public static class Program {
 			break;
 		case "drag":
 			Vector3 from = new Vector3(F(a[0]), F(a[1]), 0), to = new Vector3(F(a[2]), F(a[3]), 0);
+			int moves = a.Length > 4 ? int.Parse(a[4]) : 15;
 			Host.SetPointer(from, true);
 			Frames(1);
-			for (int i = 1; i <= 15; i++) {
-				Host.SetPointer(Vector3.Lerp(from, to, i / 15f), true);
+			for (int i = 1; i <= moves; i++) {
+				Host.SetPointer(Vector3.Lerp(from, to, i / (float)moves), true);
 				Frames(1);
 			}
+			if (a.Length > 5 && a[5] == "hold") break;
 			Host.SetPointer(to, false);
 			Frames(1);
 			break;
 		case "pinch":
 			Vector2 c = new Vector2(Screen.width / 2f, (CanvasBackground.Instance.CanvasMinY + Screen.height) / 2f);
-			Host.SetPointer(c, false);
 			for (int i = 0; i <= 10; i++) {
 				Vector2 d = new Vector2(Screen.height * (0.1f + 0.01f * i), 0);
 				Host.SetTouches(c - d, c + d);
+				// A finger still down from `drag ... hold` lifts as the two fingers land.
+				if (i == 0) Host.SetPointer(c - d, false);
 				Frames(1);
 			}
 			Host.SetTouches();

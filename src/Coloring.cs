@@ -235,6 +235,8 @@ public class Coloring : MonoBehaviour
         int offsetLeft = Mathf.RoundToInt((Screen.width - kleurplaatTexture.width * scaleFactor) / 2);
         int offsetBottom = Mathf.RoundToInt((Singleton<CanvasBackground>.Instance.CanvasHeight - kleurplaatTexture.height * scaleFactor) / 2);
 
+        if (kleurplaatRenderer.sprite != null)
+            Destroy(kleurplaatRenderer.sprite.texture);
         Destroy(kleurplaatRenderer.sprite);
         // The pivot is bottom-left and pixels per unit is 1/scale, so one texture pixel covers
         // scale screen units.

@@ -7,6 +7,7 @@ public class Creditcounter : Singleton<Creditcounter> {
 	private Text creditCount;
 	
 	public void SetCreditsAfterDelay(float startDelay, int noOfCredits) {
+		StopAllCoroutines();
 		StartCoroutine (delay (startDelay, noOfCredits));
 	}
 	
@@ -29,7 +30,7 @@ public class Creditcounter : Singleton<Creditcounter> {
 			}
 		} else {
 			for (int i = NoOfCreditsOld; i >= noOfCredits; i--) {
-				yield return new WaitForSeconds(0.6f/(NoOfCreditsOld - noOfCredits));
+				yield return new WaitForSeconds(0.6f/Mathf.Max(1, NoOfCreditsOld - noOfCredits));
 				creditCount.text = i.ToString(); 
 			}
 		}

@@ -33,12 +33,11 @@ public class EraserDrawer : MonoBehaviour, IDrawer
 	public Joins currentJoinType;
 	private Color curColor = Color.white;
 	/// <summary>
-	/// This field initializer reads Screen.height, so the thickness is 6 % of the screen height at
-	/// that point, for example 115.2 on a 1920 px screen.
+	/// Set in AppStart to 6 % of the screen height, for example 115.2 on a 1920 px screen.
 	/// </summary>
-	public float lineThickness = 0.06f * Screen.height;
+	public float lineThickness;
 	/// <summary>
-	/// Each stroke holds at most this many points. DrawMove does not check this bound.
+	/// Each stroke holds at most this many points; DrawMove goes on in a new stroke before that.
 	/// </summary>
 	private int maxNumberOffPointsPerLine = 1000;
 	public float maxWeldDistanceFactor;
@@ -56,6 +55,7 @@ public class EraserDrawer : MonoBehaviour, IDrawer
 
 	public void AppStart ()
 	{		
+		lineThickness = 0.06f * Screen.height;
 		lineMaterialThickline = Resources.Load ("LineMaterialsSolid/Thickline") as Material;
 		lineCapThickLine = Resources.Load ("LinecapTextures/ThickLine") as Texture2D;
 		VectorLine.SetEndCap ("RoundedEnd_Eraser", EndCap.Mirror, lineMaterialThickline, new Texture2D[] {
@@ -141,10 +141,16 @@ public class EraserDrawer : MonoBehaviour, IDrawer
 		if (eraseLine && !startLineDrawn) {
 			DrawStartLine ();
 		}		
+		// As in LineDrawer, a stroke is split before its buffer fills; the new one goes on erasing.
+		if (pointCounter > maxNumberOffPointsPerLine-4) {
+			DrawEnd ();
+			eraseLine = true;
+			DrawBegin (touchPosition, sortingOrderStartTouch);
+		}
 		lineSegment = prevPoint - touchPosition;
-		// A point is added only after moving more than one lineThickness from the last point,
-		// which limits how many points a stroke gets.
-		if (lineSegment.magnitude > lineThickness * 1f) {
+		// A point is added only while erasing and after moving more than one lineThickness from
+		// the last point, which limits how many points a stroke gets.
+		if (eraseLine && lineSegment.magnitude > lineThickness * 1f) {
 			//speicher die beiden ersten punkte bis mind 3 punkte gesammelt wurden
 			if (pointCounter < 2) {
 				linePoints [lineCounter] [pointCounter] = touchPosition;
@@ -225,13 +231,18 @@ public class EraserDrawer : MonoBehaviour, IDrawer
 	}
 
 	/// <summary>
-	/// Throws away the stroke in progress and makes a new empty line at the same index. lineCounter
-	/// does not change.
+	/// Throws away the stroke in progress with its undo entry and makes a new empty line at the
+	/// same index. lineCounter does not change.
 	/// </summary>
 	public void CancelCurrentDrawingAction(){
 		Debug.Log ("Remove Eraser Line");
+		if (startLineDrawn) {
+			DrawerMain.instance.UndoLastDraw ();
+		}
 		VectorLine.Destroy(ref myLine[lineCounter]);
 		pointCounter = 0;
+		eraseLine = false;
+		startLineDrawn = false;
 		InitObject ();
 	}
 	private void DrawStartLine ()
@@ -241,8 +252,7 @@ public class EraserDrawer : MonoBehaviour, IDrawer
 		pointCounter++;
 		prevPoint = pointStartTouch;
 		myLine [lineCounter].SetColor (curColor);
-		// The undo entry is added when the first point is drawn, so a cancelled stroke still
-		// leaves its entry on the stack.
+		// The undo entry is added when the first point is drawn; a cancel takes it back.
 		DrawerMain.instance.addToUndoStack (new UndoStackObject (GameObject.Find ("Vector MyLineEraser-" + lineCounter), UndoAction.create));
 		startLineDrawn = true;
 

@@ -95,7 +95,7 @@ public class InitColoringpageIndex : MonoBehaviour {
 			// Sorteer de sprites in listColoringPageResources op de manier die in SettingsTheme.sortedColoringPages wordt weergegeven
 		    for (int i = 0; i < SettingsTheme.sortedColoringPages.Length; i++) {
 		        foreach (UnityEngine.Object ColoringTexture in resources) {
-		            if (ColoringTexture.name == SettingsTheme.sortedColoringPages[i] && IsColoringPageSuitableForDevice(ColoringTexture.name)) {
+		            if (ColoringTexture.GetType() == typeof(Sprite) && ColoringTexture.name == SettingsTheme.sortedColoringPages[i] && IsColoringPageSuitableForDevice(ColoringTexture.name)) {
 		                listColoringPageResources.Add(ColoringTexture as Sprite);
 		                break;
 		            }
@@ -105,8 +105,8 @@ public class InitColoringpageIndex : MonoBehaviour {
 		    foreach (UnityEngine.Object ColoringTexture in resources) {
 		        // On screens shorter than the small-screen height the list stops growing at the
 		        // configured maximum, but pages already placed by the sorted pass are never
-		        // removed, so the count can already be above the cap.
-		        if (listColoringPageResources.Count == SettingsTheme.maxColoringPagesOnSmallScreenHeight && SettingsTheme.smallScreenHeight > Screen.height) {
+		        // removed, so the count can already be at or above the cap.
+		        if (listColoringPageResources.Count >= SettingsTheme.maxColoringPagesOnSmallScreenHeight && SettingsTheme.smallScreenHeight > Screen.height) {
 		            break;
 		        }
 

@@ -35,7 +35,7 @@ public class InitStamps : MonoBehaviour {
 			tmp[i+res.Length] = com[i];
 		}
 		// Width allows 0.8 of the panel height per stamp, matching stampScale.
-		StampsPanel.GetComponent<RectTransform>().offsetMax = new Vector2 (tmp.GetLength(0) * StampsPanel.GetComponent<RectTransform>().rect.height * 0.8f, StampsPanel.GetComponent<RectTransform>().rect.height);
+		StampsPanel.GetComponent<RectTransform>().offsetMax = new Vector2 (System.Array.FindAll(tmp, s => s.GetType() == typeof(Sprite)).Length * StampsPanel.GetComponent<RectTransform>().rect.height * 0.8f, StampsPanel.GetComponent<RectTransform>().rect.height);
 		
 		
 		// load stamps in correct order

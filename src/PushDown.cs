@@ -25,6 +25,8 @@ public class PushDown : MonoBehaviour {
 	IEnumerator disableAnimation(Animator anim)
 	{
 		yield return new WaitForSeconds (2);
-		anim.gameObject.GetComponent<Animator>().enabled = false;
+		if (!anim.GetBool("up")) {
+			anim.gameObject.GetComponent<Animator>().enabled = false;
+		}
 	}
 }

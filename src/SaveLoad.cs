@@ -283,13 +283,13 @@ public class SaveLoad : Singleton<SaveLoad> {
 		savingTextureClean.Apply();
 		cleanCamera.gameObject.SetActive(false);
 	}
-	//Haal wat er momenteel op het scherm staat en zet het in savingTextureClean
+	//Haal wat er momenteel op het scherm staat en zet het in savingTextureFull
 	public void fetchTextureFull() {
 		fullCamera.gameObject.SetActive(true);
 		fullCamera.Render();
-		savingTextureClean.ReadPixels(CanvasRectangle, 0, 0, false);
-		savingTextureClean.Apply();
-		fullCamera.gameObject.SetActive(true);
+		savingTextureFull.ReadPixels(CanvasRectangle, 0, 0, false);
+		savingTextureFull.Apply();
+		fullCamera.gameObject.SetActive(false);
 	}
 
 	public void fetchTextureFullShare() {
@@ -450,6 +450,7 @@ public class SaveLoad : Singleton<SaveLoad> {
 		
 		if (extensie != null) {	// extensie niet-null wil zeggen: er is ergens een bestand gevonden: .xml of .csl (bestaat het origineel?)
 			Stream loadStream = UnifiedIO.File.GetReadStream(filenaam + extensie);
+		try {
 		if (extensie == ".xml") {
 			XmlSerializer xmlSerializer = new XmlSerializer(stampObjects.GetType());
 			stampObjects = xmlSerializer.Deserialize(loadStream) as List<StampSaveObject>;
@@ -458,7 +459,9 @@ public class SaveLoad : Singleton<SaveLoad> {
 			binSerializer.Binder = new StampBinder();
 			stampObjects = binSerializer.Deserialize(loadStream) as List<StampSaveObject>;
 		}
+		} finally {
 			loadStream.Close();
+		}
 			if(SettingsTheme.IsSimpleTheme){
 				//In het simple thema danvallen de opties weg omdat de canvas uit staat.
 				coloringGUICanvas.SetActive(true);	

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class SetExampleLineTexture : MonoBehaviour {
 	
-	private Color prevColor;
+	private Color prevColor = Color.white;
 	
 	private void Start () {
 	

@@ -359,6 +359,7 @@ public class SettingsLocale : MonoBehaviour
 		default:
 			PathToLocaleFile += "en";
 			LanguageCode = "en";
+			ShareTitle = "Nice Drawing";
 			AskRateText.text = "Do you like this app?";
 			AskRateTextWP = "Do you like this app? Please give us a rating.";
 			AskRateTitleWP = string.Empty;
@@ -472,6 +473,7 @@ public class SettingsLocale : MonoBehaviour
 	/// </summary>
 	private void LoadOtherAppTitles()
 	{
+		OtherAppTitles.Clear();
 		switch (Application.systemLanguage)
 		{
 		case SystemLanguage.Dutch:

@@ -35,7 +35,7 @@ public class SocialManager : MonoBehaviour {
 
 	void Awake () {
 		// GetInt returns 0 for a missing key. This lets a previous run's result apply before the
-		// package check below answers. The stored flag is never cleared here.
+		// package check below answers, which clears it again when Facebook is gone.
 		if ( PlayerPrefs.GetInt("FBInstalled") == 1 ) {
 			facebookInstalled = true;
 		}
@@ -61,6 +61,10 @@ public class SocialManager : MonoBehaviour {
 		PopupManager.instance.ClosePopup(PopupType.FacebookShareApp);
 	}
 	
+
+	void OnDestroy () {
+		AndroidNativeUtility.OnPackageCheckResult -= OnPackageCheckResult;
+	}
 
 	private void initSharePopup()
 	{
@@ -94,6 +98,9 @@ public class SocialManager : MonoBehaviour {
 		}
 		if (res.IsFailed && res.packageName == "com.facebook.katana") {
 			PopupManager.instance.RemovePromoFromAvailableList(PopupType.FacebookShareApp);
+			facebookInstalled = false;
+			PlayerPrefs.SetInt("FBInstalled", 0);
+			WindowManager.instance.SetIndexPromoButtons();
 		}
 		if (res.IsFailed && res.packageName == "com.facebook.katana") {
 			PopupManager.instance.RemovePromoFromAvailableList(PopupType.FacebookShareApp);

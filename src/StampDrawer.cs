@@ -74,9 +74,11 @@ public class StampDrawer : MonoBehaviour, IDrawer {
   	}
   	
   	public void ClearObjects() {
-  		GameObject [] objects = GameObject.FindGameObjectsWithTag("StampObject");
-  		foreach (GameObject myObject in objects) {
-  			Destroy(myObject);
+  		// Binned stamps are inactive, so the zoom container's children are searched, not the tags.
+  		foreach (Transform myObject in Singleton<ZoomContainer>.Instance.transform) {
+  			if (myObject.gameObject.tag == "StampObject") {
+  				Destroy(myObject.gameObject);
+  			}
   		}
   	}
   	

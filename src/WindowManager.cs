@@ -465,11 +465,12 @@ public class WindowManager : MonoBehaviour {
 		bool noReview = false;
 		bool noIap = false;
 		bool noFacebook = false;
+		bool noMoreApps = Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.WP8Player;
 
 		//reset to initial state
 		NoAdsButton.SetActive(false);
-		// Every button starts hidden, including MoreAppsButton hidden in Start, so only the rules
-		// below decide visibility.
+		// Every button starts hidden, so only the rules below decide visibility; MoreAppsButton
+		// stays hidden where Start hides it.
 		ReviewButton.SetActive(false);
 		MoreAppsButton.SetActive(false);
 		FacebookShareAppButton.SetActive(false);
@@ -520,7 +521,7 @@ public class WindowManager : MonoBehaviour {
 				Tracking.instance.logPromoPopupEvent("Show Index Button: IAP");
 				index++;
 			}
-			if(button.ToLower()=="moreapps") {
+			if(button.ToLower()=="moreapps" && !noMoreApps) {
 				MoreAppsButton.SetActive(true);
 				Tracking.instance.logPromoPopupEvent("Show Index Button: More Apps");
 				index++;
@@ -533,7 +534,7 @@ public class WindowManager : MonoBehaviour {
 			Tracking.instance.logPromoPopupEvent("Show Index Button: Review");
 			index++;
 		}
-		if(index < 3 && !noIap) {
+		if(index < 3 && !noIap && !NoAdsButton.activeSelf) {
 			NoAdsButton.SetActive(true);
 			Tracking.instance.logPromoPopupEvent("Show Index Button: IAP");
 			index++;
@@ -543,7 +544,7 @@ public class WindowManager : MonoBehaviour {
 			Tracking.instance.logPromoPopupEvent("Show Index Button: Facebook Share App");
 			index++;
 		}
-		if(index < 3 && !MoreAppsButton.activeSelf) {
+		if(index < 3 && !noMoreApps && !MoreAppsButton.activeSelf) {
 			MoreAppsButton.SetActive(true);
 			Tracking.instance.logPromoPopupEvent("Show Index Button: More Apps");
 			index++;

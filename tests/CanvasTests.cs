@@ -15,6 +15,16 @@ public class CanvasTests
 		return (p.R, p.G, p.B);
 	}
 
+	static bool Shows(string data, string shot, (int, int, int) colour)
+	{
+		using var stream = File.OpenRead(Path.Combine(data, shot));
+		var png = BigGustave.Png.Open(stream);
+		for (int y = 0; y < png.Height; y++)
+			for (int x = 0; x < png.Width; x++)
+				if (colour == (png.GetPixel(x, y).R, png.GetPixel(x, y).G, png.GetPixel(x, y).B)) return true;
+		return false;
+	}
+
 	[Fact]
 	public void FillColoursOneAreaRecoloursItAndUndoesBoth()
 	{
@@ -72,7 +82,8 @@ public class CanvasTests
 	{
 		string data = Player.NewData();
 		string output = Player.Play(data, OpenPage + "click PencilBlue\ntap 415 370\nclick EraserButton\ndrag 350 370 600 370\nshot a.png\nclick UndoButton\nshot b.png\n"
-			+ "click StampButton\ndrag 512 220 600 600\ndrag 512 220 600 320\nclick EraserButton\ntap 600 600\ndrag 600 320 680 380\nshot c.png",
+			+ "click StampButton\ndrag 512 220 600 600\ndrag 512 220 600 320\nclick EraserButton\ntap 600 600\ndrag 600 320 680 380\nshot c.png\n"
+			+ "click StampButton\ndrag 512 220 420 300\nclick EraserButton\ndrag 420 300 440 300 3\ndrag 330 300 340 300\nshot d.png",
 			"COLORING_RESOURCES=" + Player.PagesWithLines());
 		Assert.DoesNotContain("Exception", output);
 		Assert.Equal(new[] { White, Blue, Black }, new[] { (400, 370), (400, 300), (510, 370) }.Select(p => Rgb(data, "a.png", p.Item1, p.Item2)));
@@ -80,6 +91,13 @@ public class CanvasTests
 		Assert.Equal(White, Rgb(data, "c.png", 600, 600));
 		// A drag that starts on a stamp erases once held past the tap time; the stamp stays.
 		Assert.Equal(Flowers, Rgb(data, "c.png", 600, 320));
+		// A quick drag off a stamp is a tap: the stamp goes and the next stroke starts where it is touched.
+		Assert.Equal(new[] { Blue, Blue }, new[] { 400, 440 }.Select(x => Rgb(data, "d.png", x, 300)));
+		// A second finger cancels the stroke in progress, and undo then takes back the line before it.
+		output = Player.Play(data, Blank + "click PencilBlue\ndrag 300 400 700 400\nclick EraserButton\ndrag 500 300 520 300 3 hold\npinch\nshot e.png\nclick UndoButton\nshot f.png");
+		Assert.DoesNotContain("Exception", output);
+		Assert.True(Shows(data, "e.png", Blue));
+		Assert.False(Shows(data, "f.png", Blue));
 	}
 
 	[Fact]
@@ -199,6 +217,7 @@ public class CanvasTests
 	public void SmallHandlersFollowTheirButtons()
 	{
 		string output = Player.Play(Player.NewData(), Blank + "click PencilBlue\nshow PencilBlue\nshow PencilRed\nclick LineButton\nshow ExtendedBar\nclick LineButton\nshow ExtendedBar\n"
+			+ "click PencilWhite\nclick BrushGlow\nshow ExampleLine\nclick PencilBlue\nwait 3\nshow PencilBlue\n"
 			+ "click rainbow\nshow ExampleLine\nclick BrushGlow\nshow ExampleLine\nclick BackButton\nwait 1\n"
 			+ "click ColoringPagesButton\nshow ColorPagePicker\nclick PagesBackButton\nshow ColorPagePicker\nclick Sun\nshow Sun\nshow Clouds\nclick Sun\nshow Sun\nshow DPIText\nshow EventSystem",
 			"COLORING_DPI=300");
@@ -207,14 +226,18 @@ public class CanvasTests
 		Assert.Contains(" up=False", shown[1]);
 		Assert.Contains(" Up=True", shown[2]);
 		Assert.Contains(" Up=False", shown[3]);
-		Assert.Contains("color=RGBA(1.000, 1.000, 1.000, 1.000)", shown[4]);
-		Assert.Contains("sprite=glow color=RGBA(0.000, 0.000, 1.000, 1.000)", shown[5]);
-		Assert.Contains(" shown=True", shown[6]);
-		Assert.Contains(" shown=False", shown[7]);
-		Assert.Contains("animator=True/10", shown[8]);
-		Assert.Contains("animator=True/15", shown[9]);
-		Assert.Contains("animator=True/1 ", shown[10] + " ");
-		Assert.Contains("text=300 DPI", shown[11]);
-		Assert.Contains("dragThreshold=10", shown[12]);
+		// A brush before any rainbow keeps the white pencil's colour.
+		Assert.Contains("sprite=glow color=RGBA(1.000, 1.000, 1.000, 1.000)", shown[4]);
+		// Blue, pushed again within two seconds of the white pencil's push, keeps its animator.
+		Assert.Contains("animator=True/1 up=True", shown[5]);
+		Assert.Contains("color=RGBA(1.000, 1.000, 1.000, 1.000)", shown[6]);
+		Assert.Contains("sprite=glow color=RGBA(0.000, 0.000, 1.000, 1.000)", shown[7]);
+		Assert.Contains(" shown=True", shown[8]);
+		Assert.Contains(" shown=False", shown[9]);
+		Assert.Contains("animator=True/10", shown[10]);
+		Assert.Contains("animator=True/15", shown[11]);
+		Assert.Contains("animator=True/1 ", shown[12] + " ");
+		Assert.Contains("text=300 DPI", shown[13]);
+		Assert.Contains("dragThreshold=10", shown[14]);
 	}
 }

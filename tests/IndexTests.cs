@@ -54,7 +54,8 @@ public class IndexTests
 	public void IndexPromoButtonsFollowButtonsOnIndexThenFillToThree(string buttons, string extra, string shown, string hidden)
 	{
 		string data = Data(new[] { "noads s yes", "buttons_on_index s " + buttons }.Concat(extra.Split(';', StringSplitOptions.RemoveEmptyEntries)).ToArray());
-		string output = Player.Play(data, string.Join("\n", (shown + "," + hidden).Split(',').Select(b => "click " + b)));
+		string output = Player.Play(data, string.Join("\n", (shown + "," + hidden).Split(',').Select(b => "click " + b)),
+			"COLORING_APPS=" + (extra.Contains("FBInstalled") ? "com.facebook.katana" : ""));
 		Assert.DoesNotContain("WWW GET", output);
 		foreach (string b in shown.Split(','))
 			Assert.DoesNotContain(NotClickable(b), output);
@@ -152,7 +153,8 @@ public class IndexTests
 	{
 		string data = Data(Limited, "FBInstalled i 1", "offer_facebook_buy_option i 1");
 		string output = Player.Play(data, "click ColoringPagesButton\nclick ColoringPageStoreExplainOpenStore\nclick ColoringPageStoreBuy10\nwait 1\n" +
-			"click ColoringPageStoreFacebook\nclick aAnimals_Monkeys_1\nwait 1\nclick ColoringPageStoreFacebook\nclick aAnimals_Monkeys_1\nwait 3", "COLORING_LANGUAGE=English");
+			"click ColoringPageStoreFacebook\nclick aAnimals_Monkeys_1\nwait 1\nclick ColoringPageStoreFacebook\nclick aAnimals_Monkeys_1\nwait 3", "COLORING_LANGUAGE=English",
+			"COLORING_APPS=com.facebook.katana");
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("Billing: purchase 10coloringpages", output);
 		Assert.DoesNotContain("Product bought", output);
@@ -172,7 +174,7 @@ public class IndexTests
 	{
 		string data = Data(Limited, "FBInstalled i 1", "offer_facebook_buy_option i 1");
 		string output = Player.Play(data, "click ColoringPagesButton\nclick ColoringPageStoreExplainOpenStore\nclick " + button + "\nwait 2",
-			"COLORING_LANGUAGE=English", "COLORING_OFFLINE=1");
+			"COLORING_LANGUAGE=English", "COLORING_OFFLINE=1", "COLORING_APPS=com.facebook.katana");
 		Assert.Contains("Popup open: Notification", output);
 		Assert.DoesNotContain(notDone, output);
 		Assert.Contains("noOfCreditsAvailable\ti\t0", Prefs(data));

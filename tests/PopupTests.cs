@@ -150,7 +150,8 @@ public class PopupTests
 	[InlineData("popup_at_start s FacebookShareApp", "OpenURL: http://www.facebook.com/examplepage")]
 	public void FacebookShareAppSharesOrOpensThePage(string pref, string result)
 	{
-		string output = Player.Play(Data("buttons_on_index s facebookappshare", pref), "wait 1\nclick FacebookShareAppButton\nclick FacebookShareAppYes");
+		string output = Player.Play(Data("buttons_on_index s facebookappshare", pref), "wait 1\nclick FacebookShareAppButton\nclick FacebookShareAppYes",
+			"COLORING_APPS=" + (pref.StartsWith("FBInstalled") ? "com.facebook.katana" : ""));
 		InOrder(output, "Popup open: FacebookShareApp", result, "Popup closed: FacebookShareApp");
 	}
 }

@@ -152,6 +152,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+		public void StopAllCoroutines() { Host.StopCoroutines(this); }
 	}
 
 	public class Collider2D : Behaviour { }
@@ -534,6 +535,15 @@ namespace UnityEngine
 			Advance(r);
 			if (r.stack.Count > 0) routines.Add(r);
 			return r.handle;
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			foreach (Routine r in routines.Where(r => r.owner == owner).ToList())
+			{
+				r.stack.Clear();
+				routines.Remove(r);
+			}
 		}
 
 		/// <summary>Runs the routine up to its next yield and notes what it waits for.</summary>
