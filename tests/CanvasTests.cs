@@ -21,7 +21,10 @@ public class CanvasTests
 		var png = BigGustave.Png.Open(stream);
 		for (int y = 0; y < png.Height; y++)
 			for (int x = 0; x < png.Width; x++)
-				if (colour == (png.GetPixel(x, y).R, png.GetPixel(x, y).G, png.GetPixel(x, y).B)) return true;
+			{
+				var p = png.GetPixel(x, y);
+				if (colour == (p.R, p.G, p.B)) return true;
+			}
 		return false;
 	}
 
