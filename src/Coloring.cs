@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq;
 using UnityEngine;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -23,8 +22,6 @@ public class Coloring : MonoBehaviour
 
     private System.Random random = new System.Random();
     private bool doReadCanvas = false;
-    private int xw = 0;
-    private int xx = 0;
 
     delegate void AfterClearDelegate();
     private AfterClearDelegate afterClearDelegate;
@@ -244,7 +241,7 @@ public class Coloring : MonoBehaviour
 
         // The renderer is positioned inside the zoom container, so the container offset is
         // subtracted.
-        kleurplaatRenderer.transform.localPosition = new Vector3(offsetLeft - Singleton<ZoomContainer>.Instance.transform.localPosition.x, offsetBottom - Singleton<ZoomContainer>.Instance.transform.localPosition.y, 0); ;
+        kleurplaatRenderer.transform.localPosition = new Vector3(offsetLeft - Singleton<ZoomContainer>.Instance.transform.localPosition.x, offsetBottom - Singleton<ZoomContainer>.Instance.transform.localPosition.y, 0);
         
         // The scan has to run after the page is sized and placed, because it reads the canvas as
         // it is shown.

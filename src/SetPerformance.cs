@@ -30,9 +30,6 @@ public class SetPerformance : MonoBehaviour {
 	//Gebruik deze variabelen om aan te geven hoelang er gewacht wordt met opstarten van performance test. Nodig voor android toestellen die de grafische update trager uitvoeren dan de code.
 	private float waitBeforeStart = 3f;
 
-
-	private static Dictionary<string,int> xy;
-	private static Dictionary<string,int> xz;
 	
 	void Awake() {
 		Application.targetFrameRate = 30;

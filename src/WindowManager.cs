@@ -104,10 +104,6 @@ public class WindowManager : MonoBehaviour {
 	[SerializeField]
 	private Image[] BackgroundsWhiteColorOverride = new Image[12];
 
-	private static Dictionary<string, int> buttonsOnScreenCounter;
-
-	private static Dictionary<string, int> promoMomentCounter;
-
 
 	/// <summary>
 	/// Looked up in the scene on first access and cached. Stays null if no WindowManager exists.
