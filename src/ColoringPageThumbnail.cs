@@ -107,13 +107,13 @@ public class ColoringPageThumbnail : MonoBehaviour {
     {
         if (SettingsTheme.IsSimpleTheme)
         {
-            base.transform.GetChild(0).GetComponent<Image>().color = ClickedBackColor;
-            base.transform.GetChild(1).gameObject.SetActive(false);
-            base.transform.GetChild(2).gameObject.SetActive(true);
+            transform.GetChild(0).GetComponent<Image>().color = ClickedBackColor;
+            transform.GetChild(1).gameObject.SetActive(false);
+            transform.GetChild(2).gameObject.SetActive(true);
         }
         else
         {
-            base.gameObject.GetComponent<Image>().color = ClickedBackColor;
+            gameObject.GetComponent<Image>().color = ClickedBackColor;
         }
     }
 
@@ -121,13 +121,13 @@ public class ColoringPageThumbnail : MonoBehaviour {
     {
         if (SettingsTheme.IsSimpleTheme)
         {
-            base.transform.GetChild(0).GetComponent<Image>().color = InactiveBackColor;
-            base.transform.GetChild(1).gameObject.SetActive(true);
-            base.transform.GetChild(2).gameObject.SetActive(false);
+            transform.GetChild(0).GetComponent<Image>().color = InactiveBackColor;
+            transform.GetChild(1).gameObject.SetActive(true);
+            transform.GetChild(2).gameObject.SetActive(false);
         }
         else
         {
-            base.gameObject.GetComponent<Image>().color = InactiveBackColor;
+            gameObject.GetComponent<Image>().color = InactiveBackColor;
         }
     }
 

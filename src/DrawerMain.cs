@@ -167,10 +167,10 @@ public class DrawerMain : MonoBehaviour
 		if (Input.touchCount > 1 && !handlingSingleFingerDrawing && !handlingSingleFingerDrag) {
 			if(!handlingMultipleFingerInput){
 				ZoomContainer.Instance.Zooming=true;
-				ZoomContainer.Instance.SetStartMultitouchValues((Vector3)Input.touches [0].position,(Vector3)Input.touches [1].position);
+				ZoomContainer.Instance.SetStartMultitouchValues(Input.touches [0].position,Input.touches [1].position);
 
 			}else{
-				ZoomContainer.Instance.Zoom((Vector3)Input.touches [0].position,(Vector3)Input.touches [1].position);
+				ZoomContainer.Instance.Zoom(Input.touches [0].position,Input.touches [1].position);
 			}
 			handlingMultipleFingerInput=true;
 		}else {
@@ -181,8 +181,8 @@ public class DrawerMain : MonoBehaviour
 			if(Input.touchCount>1 && (handlingSingleFingerDrawing || handlingSingleFingerDrag) && Time.realtimeSinceStartup-momentFirstTouch<tresholdMultiTouch){		
 
 				ZoomContainer.Instance.Zooming=true;				
-				ZoomContainer.Instance.SetStartMultitouchValues((Vector3)Input.touches [0].position,(Vector3)Input.touches [1].position);
-				ZoomContainer.Instance.Zoom((Vector3)Input.touches [0].position,(Vector3)Input.touches [1].position);
+				ZoomContainer.Instance.SetStartMultitouchValues(Input.touches [0].position,Input.touches [1].position);
+				ZoomContainer.Instance.Zoom(Input.touches [0].position,Input.touches [1].position);
 				if(handlingSingleFingerDrawing){
 					if(boolBeginDrawn){
 						cancelCurrentDrawingAction ();
@@ -199,16 +199,16 @@ public class DrawerMain : MonoBehaviour
 				// move the view relative to where the pan began.
 				if(!handlingSingleFingerDrag){
 					if(Input.touchCount>=1){
-						ZoomContainer.Instance.SetStartDragingPosition((Vector3)Input.touches [0].position);
+						ZoomContainer.Instance.SetStartDragingPosition(Input.touches [0].position);
 					}else{
-						ZoomContainer.Instance.SetStartDragingPosition((Vector3)Input.mousePosition);					
+						ZoomContainer.Instance.SetStartDragingPosition(Input.mousePosition);					
 					}				
 				}
 
 				if(Input.touchCount>=1){
-					ZoomContainer.Instance.HandleSingleFingerDraging((Vector3)Input.touches [0].position);
+					ZoomContainer.Instance.HandleSingleFingerDraging(Input.touches [0].position);
 				}else{
-					ZoomContainer.Instance.HandleSingleFingerDraging((Vector3)Input.mousePosition);
+					ZoomContainer.Instance.HandleSingleFingerDraging(Input.mousePosition);
 				}
 
 				// Once the touch turns into a pan, any stroke or drag it started is cancelled.
@@ -229,9 +229,9 @@ public class DrawerMain : MonoBehaviour
 			} else if (Input.touchCount == 1 || Input.GetMouseButton (0) || Input.GetMouseButtonUp (0)) {
 				if (!handlingMultipleFingerInput && !handlingSingleFingerDrag) {
 					if(Input.touchCount>=1){
-						handleDrawingAction ((Vector3)Input.touches [0].position,Input.GetMouseButtonDown (0), Input.GetMouseButton (0), Input.GetMouseButtonUp (0));
+						handleDrawingAction (Input.touches [0].position,Input.GetMouseButtonDown (0), Input.GetMouseButton (0), Input.GetMouseButtonUp (0));
 					}else{
-						handleDrawingAction ((Vector3)Input.mousePosition,Input.GetMouseButtonDown (0), Input.GetMouseButton (0), Input.GetMouseButtonUp (0));
+						handleDrawingAction (Input.mousePosition,Input.GetMouseButtonDown (0), Input.GetMouseButton (0), Input.GetMouseButtonUp (0));
 					}
 					// momentFirstTouch is set only on the first drawing frame of a touch, which
 					// measures the multitouch window from when the finger went down.

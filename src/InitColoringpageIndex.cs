@@ -139,13 +139,13 @@ public class InitColoringpageIndex : MonoBehaviour {
 				    if (!SettingsTheme.IsSimpleTheme) {
 				        // The width keeps the sprite's aspect ratio at the panel height, for
 				        // example a 400 by 300 sprite in a 600 high panel gets 800.
-				        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minWidth = ((float) allColoringPages.rect.width)/((float) allColoringPages.rect.height)*coloringpagePanelHeight;
+				        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minWidth = allColoringPages.rect.width/allColoringPages.rect.height*coloringpagePanelHeight;
 				    }
 				    else {
 				        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minWidth = 350;
                         // In the simple theme the width is fixed at 350 and the height follows the
                         // aspect, so a 400 by 300 sprite gets 262.5.
-                        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minHeight = ((float)allColoringPages.rect.height) / ((float)allColoringPages.rect.width) * 350;
+                        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minHeight = allColoringPages.rect.height / allColoringPages.rect.width * 350;
 				    }
 				    if (ColoringPageStore.Instance.UnlockedColoringPagesList.Contains(allColoringPages.name)) {
 					    ColoringThumbNails[allColoringPages.name].GetComponent<ColoringPageThumbnail>().IsUnlocked = true;

@@ -116,45 +116,45 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 		// One colour per segment, so one fewer than the maximum number of points.
 		rainbowColors = new Color[maxNumberOffPointsPerLine-1];
 		
-		lineMaterialThickline = (Material) Resources.Load("LineMaterialsSolid/Thickline") as Material;
-		lineCapThickLine = (Texture2D) Resources.Load("LinecapTextures/ThickLine") as Texture2D;
+		lineMaterialThickline = Resources.Load("LineMaterialsSolid/Thickline") as Material;
+		lineCapThickLine = Resources.Load("LinecapTextures/ThickLine") as Texture2D;
 		
 		// Each end cap is registered once under a name; SetMaterial later refers to these names,
 		// so they must match.
 		VectorLine.SetEndCap("RoundedEnd_Thick", EndCap.Both, lineMaterialThickline, new Texture2D[]{ lineCapThickLine });
 		
-		lineMaterialSpray = (Material) Resources.Load("LineMaterialsSolid/spray") as Material;
-		lineCapSpray = (Texture2D) Resources.Load("LinecapTextures/spray") as Texture2D;
+		lineMaterialSpray = Resources.Load("LineMaterialsSolid/spray") as Material;
+		lineCapSpray = Resources.Load("LinecapTextures/spray") as Texture2D;
 		
 		VectorLine.SetEndCap("RoundedEnd_spray", EndCap.Both, lineMaterialSpray, new Texture2D[]{ lineCapSpray });
 		
-		lineMaterialGlow = (Material) Resources.Load("LineMaterialsSolid/glow") as Material;
-		lineCapGlow = (Texture2D) Resources.Load("LinecapTextures/glow") as Texture2D;
+		lineMaterialGlow = Resources.Load("LineMaterialsSolid/glow") as Material;
+		lineCapGlow = Resources.Load("LinecapTextures/glow") as Texture2D;
 		
 		VectorLine.SetEndCap("RoundedEnd_glow", EndCap.Both, lineMaterialGlow, new Texture2D[]{ lineCapGlow });
 		
-		lineMaterialStripes = (Material) Resources.Load("LineMaterialsSolid/stripes") as Material;
-		lineCapStripes = (Texture2D) Resources.Load("LinecapTextures/stripes") as Texture2D;
+		lineMaterialStripes = Resources.Load("LineMaterialsSolid/stripes") as Material;
+		lineCapStripes = Resources.Load("LinecapTextures/stripes") as Texture2D;
 		
 		VectorLine.SetEndCap("RoundedEnd_stripes", EndCap.Both, lineMaterialStripes, new Texture2D[]{ lineCapStripes });
 		
-		lineMaterialHearts = (Material) Resources.Load("LineMaterialsSolid/hearts") as Material;
-		lineCapHearts = (Texture2D) Resources.Load("LinecapTextures/hearts") as Texture2D;
+		lineMaterialHearts = Resources.Load("LineMaterialsSolid/hearts") as Material;
+		lineCapHearts = Resources.Load("LinecapTextures/hearts") as Texture2D;
 		
 		VectorLine.SetEndCap("RoundedEnd_hearts", EndCap.Both, lineMaterialHearts, new Texture2D[]{ lineCapHearts });
 		
-		lineMaterialStars = (Material) Resources.Load("LineMaterialsSolid/stars") as Material;
-		lineCapStars = (Texture2D) Resources.Load("LinecapTextures/stars") as Texture2D;
+		lineMaterialStars = Resources.Load("LineMaterialsSolid/stars") as Material;
+		lineCapStars = Resources.Load("LinecapTextures/stars") as Texture2D;
 		
 		VectorLine.SetEndCap("RoundedEnd_stars", EndCap.Both, lineMaterialStars, new Texture2D[]{ lineCapStars });
 		
-		lineMaterialCircles = (Material) Resources.Load("LineMaterialsSolid/circles") as Material;
-		lineCapCircles = (Texture2D) Resources.Load("LinecapTextures/circles") as Texture2D;
+		lineMaterialCircles = Resources.Load("LineMaterialsSolid/circles") as Material;
+		lineCapCircles = Resources.Load("LinecapTextures/circles") as Texture2D;
 		
 		VectorLine.SetEndCap("RoundedEnd_circles", EndCap.Both, lineMaterialCircles, new Texture2D[]{ lineCapCircles });
 		
-		lineMaterialSlingers = (Material) Resources.Load("LineMaterialsSolid/slingers") as Material;
-		lineCapSlingers = (Texture2D) Resources.Load("LinecapTextures/slingers") as Texture2D;
+		lineMaterialSlingers = Resources.Load("LineMaterialsSolid/slingers") as Material;
+		lineCapSlingers = Resources.Load("LinecapTextures/slingers") as Texture2D;
 		
 		VectorLine.SetEndCap("RoundedEnd_slingers", EndCap.Both, lineMaterialSlingers, new Texture2D[]{ lineCapSlingers });
 		
@@ -296,50 +296,50 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 	
 		if (materialName == "ThickLine") {
 			preventEndCap = false;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/ThickLine") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/ThickLine") as Material;
 			currentEndCap = "RoundedEnd_Thick";
 			currentJoinType = Joins.Fill;
 		}
 		if (materialName == "spray") {
 			preventEndCap = false;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/spray") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/spray") as Material;
 			currentEndCap = "RoundedEnd_spray";
 			currentJoinType = Joins.Weld;
 		}
 		if (materialName == "glow") {
 			preventEndCap = false;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/glow") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/glow") as Material;
 			currentEndCap = "RoundedEnd_glow";
 			currentJoinType = Joins.Weld;
 		}
 		if (materialName == "stripes") {
 			preventEndCap = false;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/stripes") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/stripes") as Material;
 			currentEndCap = "RoundedEnd_stripes";
 			currentJoinType = Joins.Weld;			
 		}
 		if (materialName == "hearts") {
 			// Patterned brushes set preventEndCap, which stops DrawEnd trimming the point array.
 			preventEndCap = true;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/hearts") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/hearts") as Material;
 			currentEndCap = "RoundedEnd_hearts";
 			currentJoinType = Joins.Weld;			
 		}
 		if (materialName == "stars") {
 			preventEndCap = true;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/stars") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/stars") as Material;
 			currentEndCap = "RoundedEnd_stars";
 			currentJoinType = Joins.Weld;			
 		}
 		if (materialName == "circles") {
 			preventEndCap = true;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/circles") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/circles") as Material;
 			currentEndCap = "RoundedEnd_circles";
 			currentJoinType = Joins.Weld;			
 		}
 		if (materialName == "slingers") {
 			preventEndCap = true;
-			lineMaterial = (Material) Resources.Load("LineMaterialsSolid/slingers") as Material;
+			lineMaterial = Resources.Load("LineMaterialsSolid/slingers") as Material;
 			currentEndCap = "RoundedEnd_slingers";
 			currentJoinType = Joins.Weld;			
 		}

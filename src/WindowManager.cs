@@ -112,7 +112,7 @@ public class WindowManager : MonoBehaviour {
 	{
 		get {
 			if(_instance == null) {
-				_instance = UnityEngine.Object.FindObjectOfType<WindowManager>() as WindowManager;
+				_instance = UnityEngine.Object.FindObjectOfType<WindowManager>();
 			}
 			return _instance;
 		}
@@ -566,7 +566,7 @@ public class WindowManager : MonoBehaviour {
 	public void SetLineSizePercentage(int percentage){
 		foreach(Image img in GuiLineTextures){
 			if(img !=null){
-				img.gameObject.transform.localScale = new Vector3((float)percentage/100f, (float)percentage/100f,1f);
+				img.gameObject.transform.localScale = new Vector3(percentage/100f, percentage/100f,1f);
 			}
 		}
 		lineDrawer.LineThicknessRelativePercentage = percentage;
