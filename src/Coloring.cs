@@ -59,8 +59,8 @@ public class Coloring : MonoBehaviour
         // The reading texture and the flag array both cover the canvas, one entry per pixel for
         // screen width times canvas height, row by row from the bottom. ScanForFloodfill assumes
         // the texture it reads has exactly this size.
-        readingTexture = new Texture2D(Screen.width, Singleton<CanvasBackground>.Instance.CanvasHeight, TextureFormat.RGB24, false);
-        boolReadingColor = new bool[Screen.width * Singleton<CanvasBackground>.Instance.CanvasHeight];
+        readingTexture = new Texture2D(Screen.width, CanvasBackground.Instance.CanvasHeight, TextureFormat.RGB24, false);
+        boolReadingColor = new bool[Screen.width * CanvasBackground.Instance.CanvasHeight];
 
         // Puts the coloring page on sorting layer 2 so it draws in a fixed order against the other
         // canvas sprites.
@@ -126,7 +126,7 @@ public class Coloring : MonoBehaviour
             DrawerMain.instance.SetFloodfillEnabled(false);
             
             DrawerMain.instance.DrawingEnabled = true;
-            Singleton<SaveLoad>.Instance.DrawDrawingOnCanvas(name);
+            SaveLoad.Instance.DrawDrawingOnCanvas(name);
 
             DrawerMain.instance.DrawingEnabled = true;
             DrawerMain.instance.SetFloodfillEnabled(false);
@@ -187,7 +187,7 @@ public class Coloring : MonoBehaviour
         string directoryDeprecatedPages = "DeprecatedColoringPages";
         if (doClear)
             DrawerMain.instance.ClearCanvas();
-        Singleton<ZoomContainer>.Instance.ResetZoom();
+        ZoomContainer.Instance.ResetZoom();
         yield return 1;
 
         DrawerMain.instance.DrawingEnabled = false;
@@ -222,7 +222,7 @@ public class Coloring : MonoBehaviour
 
         // Example: a canvas of 700 by 480 with a 1024x1024 page gives min(0.684, 0.469) * 0.9 =
         // 0.422.
-        float scaleFactor = Mathf.Min(Singleton<CanvasBackground>.Instance.CanvasHeight / (float)kleurplaatTexture.height, Screen.width / (float)kleurplaatTexture.width) * 0.9f; //Just want to scale 10% loyer than possible, so there is space around coloring page
+        float scaleFactor = Mathf.Min(CanvasBackground.Instance.CanvasHeight / (float)kleurplaatTexture.height, Screen.width / (float)kleurplaatTexture.width) * 0.9f; //Just want to scale 10% loyer than possible, so there is space around coloring page
         float prospectedPixelsHeight = kleurplaatTexture.height * scaleFactor;
         // Shrinks the scale slightly so the drawn height is a whole number of pixels. For example,
         // 430.08 becomes 430, and the scale is divided by 1.00019.
@@ -230,7 +230,7 @@ public class Coloring : MonoBehaviour
         
         // Centres the page. The offsets are rounded so the page sits on whole pixels.
         int offsetLeft = Mathf.RoundToInt((Screen.width - kleurplaatTexture.width * scaleFactor) / 2);
-        int offsetBottom = Mathf.RoundToInt((Singleton<CanvasBackground>.Instance.CanvasHeight - kleurplaatTexture.height * scaleFactor) / 2);
+        int offsetBottom = Mathf.RoundToInt((CanvasBackground.Instance.CanvasHeight - kleurplaatTexture.height * scaleFactor) / 2);
 
         if (kleurplaatRenderer.sprite != null)
             Destroy(kleurplaatRenderer.sprite.texture);
@@ -241,7 +241,7 @@ public class Coloring : MonoBehaviour
 
         // The renderer is positioned inside the zoom container, so the container offset is
         // subtracted.
-        kleurplaatRenderer.transform.localPosition = new Vector3(offsetLeft - Singleton<ZoomContainer>.Instance.transform.localPosition.x, offsetBottom - Singleton<ZoomContainer>.Instance.transform.localPosition.y, 0);
+        kleurplaatRenderer.transform.localPosition = new Vector3(offsetLeft - ZoomContainer.Instance.transform.localPosition.x, offsetBottom - ZoomContainer.Instance.transform.localPosition.y, 0);
         
         // The scan has to run after the page is sized and placed, because it reads the canvas as
         // it is shown.
@@ -264,7 +264,7 @@ public class Coloring : MonoBehaviour
 
         if (doLoadSavedDrawing)
         {
-            Singleton<SaveLoad>.Instance.DrawDrawingOnCanvas(naam);
+            SaveLoad.Instance.DrawDrawingOnCanvas(naam);
             loadedDrawingGameObject.SetActive(true);
         }
 
@@ -281,9 +281,9 @@ public class Coloring : MonoBehaviour
     /// </summary>
     public void ScanForFloodfill()
     {
-        Singleton<SaveLoad>.Instance.fetchTextureClean();
+        SaveLoad.Instance.fetchTextureClean();
 
-        readingTexture = Singleton<SaveLoad>.Instance.SavingTextureClean;
+        readingTexture = SaveLoad.Instance.SavingTextureClean;
         readingColors = readingTexture.GetPixels32();
         int maximumLeft = readingColors.Length - Screen.width;
         int maximumRight = Screen.width - 1;

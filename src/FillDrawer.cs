@@ -44,8 +44,8 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 	// The touched canvas pixel waits for DrawEnd, so a touch that turns into a pan fills nothing.
 	public void DrawBegin (Vector3 touchPosition, int sortingOrder) {
 		int width = Screen.width;
-		int height = Singleton<CanvasBackground>.Instance.CanvasHeight;
-		Transform zoom = Singleton<ZoomContainer>.Instance.transform;
+		int height = CanvasBackground.Instance.CanvasHeight;
+		Transform zoom = ZoomContainer.Instance.transform;
 		float scale = zoom.lossyScale.x;
 		// The zoom container's position is the canvas centre, so this undoes its pan and zoom.
 		int x = Mathf.FloorToInt((touchPosition.x - zoom.position.x) / scale + width / 2f);
@@ -68,8 +68,8 @@ public class FillDrawer : MonoBehaviour, IDrawer {
 			return;
 		}
 		int width = Screen.width;
-		int height = Singleton<CanvasBackground>.Instance.CanvasHeight;
-		Transform zoom = Singleton<ZoomContainer>.Instance.transform;
+		int height = CanvasBackground.Instance.CanvasHeight;
+		Transform zoom = ZoomContainer.Instance.transform;
 		int pixel = pendingPixel;
 		pendingPixel = -1;
 

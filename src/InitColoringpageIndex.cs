@@ -66,7 +66,7 @@ public class InitColoringpageIndex : MonoBehaviour {
 
         public void testDeletePlayerPrefs() {
             PlayerPrefs.DeleteAll();
-            SA_Singleton<UM_NotificationController>.instance.CancelAllLocalNotifications();
+            UM_NotificationController.instance.CancelAllLocalNotifications();
         }
 
 		void Start () {

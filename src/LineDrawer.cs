@@ -267,7 +267,7 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 	private void SetThickness () {
 		// Width is per mille of canvas height, scaled by a percentage; e.g. 10‰ of 800 at 100%
 		// gives 8.
-		lineThickness = Mathf.Round((float) lineThicknessPromilOffScreenHeight / 1000 * Singleton<CanvasBackground>.Instance.CanvasHeight * (float) lineThicknessRelativePercentage / 100);
+		lineThickness = Mathf.Round((float) lineThicknessPromilOffScreenHeight / 1000 * CanvasBackground.Instance.CanvasHeight * (float) lineThicknessRelativePercentage / 100);
 		recreateLastLineObject();
 	}
 	
@@ -481,7 +481,7 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 		myLine[lineCounter].Draw3D();
 		
     	// Finished strokes go under the zoom container so they pan and zoom with the canvas.
-    	GameObject.Find("Vector MyLineSolid-" + lineCounter).transform.parent = Singleton<ZoomContainer>.Instance.transform;
+    	GameObject.Find("Vector MyLineSolid-" + lineCounter).transform.parent = ZoomContainer.Instance.transform;
     	
 		pointCounter = 0;
 		lineCounter++;

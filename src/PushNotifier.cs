@@ -9,7 +9,7 @@ public static class PushNotifier {
 		if(SettingsIni.iniSettings.schedule_push_notifications != 1) {
 			return;
 		}
-		UM_NotificationController notifications = SA_Singleton<UM_NotificationController>.instance;
+		UM_NotificationController notifications = UM_NotificationController.instance;
 		if(PlayerPrefs.HasKey(reminderIdKey)) {
 			notifications.CancelLocalNotification(PlayerPrefs.GetInt(reminderIdKey));
 		}
@@ -22,7 +22,7 @@ public static class PushNotifier {
 			return;
 		}
 		foreach(int days in SettingsTheme.DaysBeforeReleaseBatchOffColoringPages.Values) {
-			SA_Singleton<UM_NotificationController>.instance.ScheduleLocalNotification(SettingsLocale.PushTitle, SettingsLocale.PushTextNew, days * secondsPerDay);
+			UM_NotificationController.instance.ScheduleLocalNotification(SettingsLocale.PushTitle, SettingsLocale.PushTextNew, days * secondsPerDay);
 		}
 	}
 }

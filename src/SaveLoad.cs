@@ -106,8 +106,8 @@ public class SaveLoad : Singleton<SaveLoad> {
 	
 	void Start () {
 		//Vaste waardes
-		canvasMinY = Singleton<CanvasBackground>.Instance.CanvasMinY;
-		canvasSizeY = Singleton<CanvasBackground>.Instance.CanvasHeight;
+		canvasMinY = CanvasBackground.Instance.CanvasMinY;
+		canvasSizeY = CanvasBackground.Instance.CanvasHeight;
 		canvasSizeX = Screen.width;
 
 		CanvasRectangle.x		= 0;
@@ -155,7 +155,7 @@ public class SaveLoad : Singleton<SaveLoad> {
 		}
 		DrawerMain.instance.BoolSaveNecessary = false;
 		
-		Singleton<ZoomContainer>.Instance.ResetZoom();
+		ZoomContainer.Instance.ResetZoom();
 	string filenaam = string.Empty;
 		//Huidige drawings
 		if (coloringPage.CurrentType == ColoringPageTypes.CleanColoringPage) {

@@ -72,9 +72,9 @@ public class SocialManager : MonoBehaviour {
 		// answers for all three packages.
 		AndroidNativeUtility.OnPackageCheckResult += OnPackageCheckResult;
 
-		SA_Singleton<AndroidNativeUtility>.instance.CheckIsPackageInstalled("com.facebook.katana");
-		SA_Singleton<AndroidNativeUtility>.instance.CheckIsPackageInstalled("com.twitter.android");
-		SA_Singleton<AndroidNativeUtility>.instance.CheckIsPackageInstalled("com.whatsapp");
+		AndroidNativeUtility.instance.CheckIsPackageInstalled("com.facebook.katana");
+		AndroidNativeUtility.instance.CheckIsPackageInstalled("com.twitter.android");
+		AndroidNativeUtility.instance.CheckIsPackageInstalled("com.whatsapp");
 	}
 	
 	/// <summary>
@@ -133,7 +133,7 @@ public class SocialManager : MonoBehaviour {
 	{
 		// Needs an active thumbnail and reads the file "<ColoringPageName>_share.png". The image
 		// is loaded even when mode matches no branch.
-		Texture2D loadedImage = Singleton<SaveLoad>.Instance.GetTextureFromDisk(ColoringPageThumbnail.activeThumbnail.ColoringPageName+"_share.png");
+		Texture2D loadedImage = SaveLoad.Instance.GetTextureFromDisk(ColoringPageThumbnail.activeThumbnail.ColoringPageName+"_share.png");
 
 		// mode must be "all", "face", "mail", "twit" or "whatsapp". Any other value shares
 		// nothing.

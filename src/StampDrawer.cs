@@ -75,7 +75,7 @@ public class StampDrawer : MonoBehaviour, IDrawer {
   	
   	public void ClearObjects() {
   		// Binned stamps are inactive, so the zoom container's children are searched, not the tags.
-  		foreach (Transform myObject in Singleton<ZoomContainer>.Instance.transform) {
+  		foreach (Transform myObject in ZoomContainer.Instance.transform) {
   			if (myObject.gameObject.tag == "StampObject") {
   				Destroy(myObject.gameObject);
   			}
@@ -103,7 +103,7 @@ public class StampDrawer : MonoBehaviour, IDrawer {
     	// Z follows sorting order, so higher orders sit nearer the camera; order 250 gives z -2.5.
     	currentStamp.transform.position = touchPosition + new Vector3(0, 0, sortingOrder/-100f);
     	
-    	currentStamp.transform.parent = Singleton<ZoomContainer>.Instance.transform;
+    	currentStamp.transform.parent = ZoomContainer.Instance.transform;
 	}
 	
 	public void DrawMove (Vector3 touchPosition) {
@@ -113,7 +113,7 @@ public class StampDrawer : MonoBehaviour, IDrawer {
 		
 		// Dropping below the canvas bins the stamp, so the basket is highlighted while the stamp
 		// is there.
-		if (touchPosition.y < Singleton<CanvasBackground>.Instance.CanvasMinY) {
+		if (touchPosition.y < CanvasBackground.Instance.CanvasMinY) {
 			stampWasteBasket.SetActive(true);
 		}
 		else {
@@ -122,7 +122,7 @@ public class StampDrawer : MonoBehaviour, IDrawer {
 	}
 	
 	public void DrawEnd () {
-		if (currentStamp.transform.position.y < Singleton<CanvasBackground>.Instance.CanvasMinY) { // below canvas, thus delete
+		if (currentStamp.transform.position.y < CanvasBackground.Instance.CanvasMinY) { // below canvas, thus delete
 			// Hidden rather than destroyed, and kept out of the undo stack.
 			currentStamp.SetActive(false);
 		}
@@ -163,7 +163,7 @@ public class StampDrawer : MonoBehaviour, IDrawer {
     	
     	currentStamp.GetComponent<SpriteRenderer>().sortingOrder = stamp.sortingOrder;
     	
-    	currentStamp.transform.parent = Singleton<ZoomContainer>.Instance.transform;
+    	currentStamp.transform.parent = ZoomContainer.Instance.transform;
     	
     	// Raises the layer's next sorting order above every restored stamp, so new stamps draw on
     	// top.

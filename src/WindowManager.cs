@@ -419,7 +419,7 @@ public class WindowManager : MonoBehaviour {
 		PopupManager.instance.ShowWait(true);
 		Debug.Log("BackAndSave");
 		yield return 1;
-		Singleton<SaveLoad>.Instance.SaveTotalDrawing();
+		SaveLoad.Instance.SaveTotalDrawing();
 		yield return 1;
 		PopupManager.instance.handlePromoPopupMoment(PromoMoment.BackToCanvas);
 		if(PopupScreen.CurrentlyOpenPopup == PopupType.none) {

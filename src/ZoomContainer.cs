@@ -53,7 +53,7 @@ public class ZoomContainer : Singleton<ZoomContainer> {
 	public void SetStartMultitouchValues(Vector3 Finger1, Vector3 Finger2) {
 		startZoomContainerScale = transform.localScale;
 		startDistanceBetweenFingers = Vector3.Distance(Finger1, Finger2);
-		startAverageFingerPosition = Vector3.Lerp(Finger1, Finger2, 0.5f) - new Vector3(0f, Singleton<CanvasBackground>.Instance.CanvasMinY, 0f);
+		startAverageFingerPosition = Vector3.Lerp(Finger1, Finger2, 0.5f) - new Vector3(0f, CanvasBackground.Instance.CanvasMinY, 0f);
 		startVectorFingersToZoomContainerPosition = transform.localPosition - startAverageFingerPosition;
 	}
 
@@ -73,13 +73,13 @@ public class ZoomContainer : Singleton<ZoomContainer> {
 			}
 			// Recomputed from the clamped scale so the offset keeps the content under the fingers.
 			distance = transform.localScale.x / startZoomContainerScale.x;
-			transform.localPosition = Vector3.Lerp(Finger1, Finger2, 0.5f) - new Vector3(0f, Singleton<CanvasBackground>.Instance.CanvasMinY, 0f) + startVectorFingersToZoomContainerPosition * distance;
+			transform.localPosition = Vector3.Lerp(Finger1, Finger2, 0.5f) - new Vector3(0f, CanvasBackground.Instance.CanvasMinY, 0f) + startVectorFingersToZoomContainerPosition * distance;
 			KeepWithinScreenBorders();
 		}
 	}
 
 	public void ResetZoom() {
-		transform.localPosition = new Vector3(Screen.width/2f, Singleton<CanvasBackground>.Instance.CanvasHeight/2f ,0f);
+		transform.localPosition = new Vector3(Screen.width/2f, CanvasBackground.Instance.CanvasHeight/2f ,0f);
 		transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 
@@ -102,14 +102,14 @@ public class ZoomContainer : Singleton<ZoomContainer> {
 			transform.localPosition = new Vector3(transform.localScale.x*Screen.width/2f, transform.localPosition.y, transform.localPosition.z);
 		}
 		if(zoomContainerMinY() > 0) {
-			transform.localPosition = new Vector3(transform.localPosition.x, Singleton<CanvasBackground>.Instance.CanvasHeight * transform.localScale.x/2f, startPosition.z);
+			transform.localPosition = new Vector3(transform.localPosition.x, CanvasBackground.Instance.CanvasHeight * transform.localScale.x/2f, startPosition.z);
 		}
 		//fore bottom and right border if it overlaps the whitepace
 		if(zoomContainerMaxX() < Screen.width) {
 			transform.localPosition = new Vector3(Screen.width-transform.localScale.x*Screen.width/2f, transform.localPosition.y, transform.localPosition.z);
 		}
-		if(zoomContainerMaxY() < Singleton<CanvasBackground>.Instance.CanvasHeight) {
-			transform.localPosition = new Vector3(transform.localPosition.x, Singleton<CanvasBackground>.Instance.CanvasHeight-Singleton<CanvasBackground>.Instance.CanvasHeight * transform.localScale.x/2f, startPosition.z);
+		if(zoomContainerMaxY() < CanvasBackground.Instance.CanvasHeight) {
+			transform.localPosition = new Vector3(transform.localPosition.x, CanvasBackground.Instance.CanvasHeight-CanvasBackground.Instance.CanvasHeight * transform.localScale.x/2f, startPosition.z);
 		}
 	}
 
@@ -117,13 +117,13 @@ public class ZoomContainer : Singleton<ZoomContainer> {
 		return transform.localPosition.x - Screen.width/2f * transform.localScale.x;
 	}
 	public float zoomContainerMinY() {
-		return transform.localPosition.y - Singleton<CanvasBackground>.Instance.CanvasHeight * transform.localScale.x/2f;
+		return transform.localPosition.y - CanvasBackground.Instance.CanvasHeight * transform.localScale.x/2f;
 	}
 	public float zoomContainerMaxX() {
 		return transform.localPosition.x + Screen.width/2f * transform.localScale.x;
 	}
 	public float zoomContainerMaxY() {
-		return transform.localPosition.y + Singleton<CanvasBackground>.Instance.CanvasHeight * transform.localScale.x/2f;
+		return transform.localPosition.y + CanvasBackground.Instance.CanvasHeight * transform.localScale.x/2f;
 	}
 
 }
