@@ -114,8 +114,8 @@ public class InitColoringpageIndex : MonoBehaviour {
 		            listColoringPageResources.Add(ColoringTexture as Sprite);
 		        }
 		    }
-		    foreach (Sprite allColoringPages in listColoringPageResources) {
-				ColoringThumbNails[allColoringPages.name] = Instantiate(ClearColoringpagePrefab) as GameObject;
+		    foreach (Sprite coloringPage in listColoringPageResources) {
+				ColoringThumbNails[coloringPage.name] = Instantiate(ClearColoringpagePrefab) as GameObject;
 
 			    // The simple theme puts the page image in child 1 and the new marker in child 2;
 			    // the other theme uses children 0 and 1.
@@ -130,29 +130,29 @@ public class InitColoringpageIndex : MonoBehaviour {
                 // Blocked pages still get an instance in the dictionary, but it is never parented,
                 // filled or activated, so later loops over the dictionary also reach these hidden
                 // objects.
-                if (!isColoringPageStillBlocked(allColoringPages.name)) {
-				    ColoringThumbNails[allColoringPages.name].transform.GetChild(simThu).gameObject.GetComponent<Image>().sprite = allColoringPages;  // The actual Coloringpage
-				    ColoringThumbNails[allColoringPages.name].GetComponent<ColoringPageThumbnail>().ColoringPageName = allColoringPages.name;
-				    ColoringThumbNails[allColoringPages.name].transform.parent = ClearColoringpageLayoutGroup.transform;
-				    ColoringThumbNails[allColoringPages.name].SetActive(true);
-				    ColoringThumbNails[allColoringPages.name].GetComponent<RectTransform>().localScale = unitVector;
+                if (!isColoringPageStillBlocked(coloringPage.name)) {
+				    ColoringThumbNails[coloringPage.name].transform.GetChild(simThu).gameObject.GetComponent<Image>().sprite = coloringPage;  // The actual Coloringpage
+				    ColoringThumbNails[coloringPage.name].GetComponent<ColoringPageThumbnail>().ColoringPageName = coloringPage.name;
+				    ColoringThumbNails[coloringPage.name].transform.parent = ClearColoringpageLayoutGroup.transform;
+				    ColoringThumbNails[coloringPage.name].SetActive(true);
+				    ColoringThumbNails[coloringPage.name].GetComponent<RectTransform>().localScale = unitVector;
 				    if (!SettingsTheme.IsSimpleTheme) {
 				        // The width keeps the sprite's aspect ratio at the panel height, for
 				        // example a 400 by 300 sprite in a 600 high panel gets 800.
-				        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minWidth = allColoringPages.rect.width/allColoringPages.rect.height*coloringpagePanelHeight;
+				        ColoringThumbNails[coloringPage.name].GetComponent<LayoutElement>().minWidth = coloringPage.rect.width/coloringPage.rect.height*coloringpagePanelHeight;
 				    }
 				    else {
-				        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minWidth = 350;
+				        ColoringThumbNails[coloringPage.name].GetComponent<LayoutElement>().minWidth = 350;
                         // In the simple theme the width is fixed at 350 and the height follows the
                         // aspect, so a 400 by 300 sprite gets 262.5.
-                        ColoringThumbNails[allColoringPages.name].GetComponent<LayoutElement>().minHeight = allColoringPages.rect.height / allColoringPages.rect.width * 350;
+                        ColoringThumbNails[coloringPage.name].GetComponent<LayoutElement>().minHeight = coloringPage.rect.height / coloringPage.rect.width * 350;
 				    }
-				    if (ColoringPageStore.Instance.UnlockedColoringPagesList.Contains(allColoringPages.name)) {
-					    ColoringThumbNails[allColoringPages.name].GetComponent<ColoringPageThumbnail>().IsUnlocked = true;
+				    if (ColoringPageStore.Instance.UnlockedColoringPagesList.Contains(coloringPage.name)) {
+					    ColoringThumbNails[coloringPage.name].GetComponent<ColoringPageThumbnail>().IsUnlocked = true;
 				    }
 
-				    if (SettingsTheme.ColoringPagesInBatch.ContainsKey(allColoringPages.name) && isColoringPageNew(allColoringPages.name)) {
-                        ColoringThumbNails[allColoringPages.name].transform.GetChild(simThu+1).gameObject.SetActive(true);
+				    if (SettingsTheme.ColoringPagesInBatch.ContainsKey(coloringPage.name) && isColoringPageNew(coloringPage.name)) {
+                        ColoringThumbNails[coloringPage.name].transform.GetChild(simThu+1).gameObject.SetActive(true);
 				    }
 			    }
 			}
