@@ -354,20 +354,18 @@ public class DrawerMain : MonoBehaviour
 		//dragging ended ?
 		if (MouseUp) {			
 			if(boolDragging){
-				if(boolDragging){
-					// A stamp dropped below the canvas edge is hidden rather than destroyed, so
-					// undo can bring it back at dragBeginPosition.
-					if(dragTarget.GetComponent<Transform>().position.y<CanvasBackground.Instance.CanvasMinY){											
-							dragTarget.SetActive(false);
-							addToUndoStack(new UndoStackObject(dragTarget,UndoAction.removestamp,dragBeginPosition));
-					}else{
-						addToUndoStack(new UndoStackObject(dragTarget,UndoAction.move,dragBeginPosition));				
-						// A moved stamp takes the next order in the stamp layer and stays on top.
-						// Its undo entry keeps the original position together with the z that
-						// encodes the old order.
-						dragTarget.GetComponent<SpriteRenderer> ().sortingOrder = sortingOrder [drawerStampLine.SortingLayer];
-						sortingOrder [drawerStampLine.SortingLayer]++;	
-					}
+				// A stamp dropped below the canvas edge is hidden rather than destroyed, so
+				// undo can bring it back at dragBeginPosition.
+				if(dragTarget.GetComponent<Transform>().position.y<CanvasBackground.Instance.CanvasMinY){											
+						dragTarget.SetActive(false);
+						addToUndoStack(new UndoStackObject(dragTarget,UndoAction.removestamp,dragBeginPosition));
+				}else{
+					addToUndoStack(new UndoStackObject(dragTarget,UndoAction.move,dragBeginPosition));				
+					// A moved stamp takes the next order in the stamp layer and stays on top.
+					// Its undo entry keeps the original position together with the z that
+					// encodes the old order.
+					dragTarget.GetComponent<SpriteRenderer> ().sortingOrder = sortingOrder [drawerStampLine.SortingLayer];
+					sortingOrder [drawerStampLine.SortingLayer]++;	
 				}
 				stampWasteBasket.ShowWasteBasket (false);
 

@@ -230,8 +230,8 @@ public class SaveLoad : Singleton<SaveLoad> {
 	 */ 
 	private void SaveDrawing(string directoryFileName) {
 
-			int SquaredCanvasSizeX = canvasSizeX / 3;
-			int SquaredCanvasSizeY = canvasSizeY / 3;
+			int SquaredCanvasSizeX = canvasSizeX / ThumbScaleFactor;
+			int SquaredCanvasSizeY = canvasSizeY / ThumbScaleFactor;
 
 			//creer textures
 			Texture2D TempTexture = new Texture2D (canvasSizeX, canvasSizeY, TextureFormat.RGB24, false);
@@ -261,7 +261,7 @@ public class SaveLoad : Singleton<SaveLoad> {
 
 			for (int pixelIndexY = 0; pixelIndexY < SquaredCanvasSizeY; pixelIndexY++) {
 				for (int pixelIndexX = 0; pixelIndexX < SquaredCanvasSizeX; pixelIndexX++) {
-					SquaredPixelArray[pixelIndexY * SquaredCanvasSizeX + pixelIndexX] = FullScalePixelArray[pixelIndexY * canvasSizeX * 3 + pixelIndexX * 3];
+					SquaredPixelArray[pixelIndexY * SquaredCanvasSizeX + pixelIndexX] = FullScalePixelArray[pixelIndexY * canvasSizeX * ThumbScaleFactor + pixelIndexX * ThumbScaleFactor];
 				}
 			}
 
@@ -410,7 +410,6 @@ public class SaveLoad : Singleton<SaveLoad> {
 		stampObjects.Clear();
 		
 		Transform stamp;
-		int count = 0;
 		GameObject[] allStamps = GameObject.FindGameObjectsWithTag("StampObject");
 		
 		foreach (GameObject obj in allStamps)
@@ -422,7 +421,6 @@ public class SaveLoad : Singleton<SaveLoad> {
 			                                     stamp.localScale.y,
 			                                     stamp.GetComponent<SpriteRenderer>().sprite.name,
 			                                     stamp.GetComponent<SpriteRenderer>().sortingOrder));
-			count++;
 		}
 		
 		UnifiedIO.File.CreateEmpty(DirFileName);

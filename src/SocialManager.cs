@@ -102,9 +102,6 @@ public class SocialManager : MonoBehaviour {
 			PlayerPrefs.SetInt("FBInstalled", 0);
 			WindowManager.instance.SetIndexPromoButtons();
 		}
-		if (res.IsFailed && res.packageName == "com.facebook.katana") {
-			PopupManager.instance.RemovePromoFromAvailableList(PopupType.FacebookShareApp);
-		}
 
 		// Check result for Twitter
 		if (res.IsSucceeded && res.packageName == "com.twitter.android") {
