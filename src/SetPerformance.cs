@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Runtime;
-using System.Collections.Generic;
 
 
 public class SetPerformance : MonoBehaviour {
